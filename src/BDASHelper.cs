@@ -1,7 +1,7 @@
 using System.Linq;
 using torneTec.Bus.Common.BusDataAccessSupporter.Interfaces.FlexRayDataModel;
 using TorneTec.Hbc.Data;
-using torneTec.FlexRayMM.GUI.InternalDesign.Tools.GlobalAccessor;
+using static torneTec.FlexRayMM.GUI.InternalDesign.Tools.GlobalAccessor;
 using torneTec.Bus.Common.BusDataAccessSupporterBase.Interfaces.Common;
 
 namespace torneTec.FlexRayMM.GUI.InternalDesign

@@ -7,7 +7,6 @@ using torneTec.FlexRayMM.GUI.InternalDesign.Filters;
 using torneTec.FlexRayMM.GUI.CommonControls;
 using System.Windows.Forms;
 using torneTec.FlexRayMM.FlexRayConfigurationManager.Interfaces;
-using torneTec.FlexRayMM.GUI.InternalDesign.Interfaces;
 
 namespace torneTec.FlexRayMM.GUI.InternalDesign
 {

@@ -50,15 +50,15 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign
         private PropertyGridWindow propertyGridWindow1;
         private System.Windows.Forms.ImageList TreeViewImageList;
         private MessageViewerWindow messageViewerWindow1;
-        private torneTec.FlexRayMM.GUI.CommonControls.InnerWindowToolStripMenuItem ViewToolStripMenuItem;
+        private torneTec.FlexRayMM.GUI.InternalDesign.Controls.InnerWindowToolStripMenuItem ViewToolStripMenuItem;
         private System.Windows.Forms.ToolStripSeparator toolStripSeparator4;
         private System.Windows.Forms.ToolStripLabel SearchToolStripLabel;
         private System.Windows.Forms.ToolStripComboBox SearchToolStripComboBox;
         private System.Windows.Forms.ToolStripButton toolStripButton2;
         private System.Windows.Forms.HelpProvider helpProvider1;
         private System.Windows.Forms.ToolStripSeparator toolStripSeparator1;
-        private torneTec.FlexRayMM.GUI.CommonControls.FileListMenu FIBEXFileListMenu;
-        private torneTec.FlexRayMM.GUI.CommonControls.FileListMenu ProjectFileListMenu;
+        private torneTec.FlexRayMM.GUI.InternalDesign.Controls.FileListMenu FIBEXFileListMenu;
+        private torneTec.FlexRayMM.GUI.InternalDesign.Controls.FileListMenu ProjectFileListMenu;
         private System.Windows.Forms.ToolStripMenuItem generelProperties;
         private System.Windows.Forms.ToolStripSeparator toolStripSeparator7;
         private System.Windows.Forms.ToolStripMenuItem elementSelectionToolStripMenuItem;
@@ -133,8 +133,8 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign
             this.ImportFIBEXToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.updateFIBEXToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripSeparator3 = new System.Windows.Forms.ToolStripSeparator();
-            this.FIBEXFileListMenu = new torneTec.FlexRayMM.GUI.CommonControls.FileListMenu();
-            this.ProjectFileListMenu = new torneTec.FlexRayMM.GUI.CommonControls.FileListMenu();
+            this.FIBEXFileListMenu = new torneTec.FlexRayMM.GUI.InternalDesign.Controls.FileListMenu();
+            this.ProjectFileListMenu = new torneTec.FlexRayMM.GUI.InternalDesign.Controls.FileListMenu();
             this.toolStripSeparator1 = new System.Windows.Forms.ToolStripSeparator();
             this.exitToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.toolsToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
@@ -142,7 +142,7 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign
             this.toolStripSeparator7 = new System.Windows.Forms.ToolStripSeparator();
             this.ControllerToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.elementSelectionToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.ViewToolStripMenuItem = new torneTec.FlexRayMM.GUI.CommonControls.InnerWindowToolStripMenuItem();
+            this.ViewToolStripMenuItem = new torneTec.FlexRayMM.GUI.InternalDesign.Controls.InnerWindowToolStripMenuItem();
             this.helpToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.contentsToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.searchToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
@@ -531,7 +531,7 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign
             this.FIBEXFileListMenu.MaxCount = ((uint)(6u));
             this.FIBEXFileListMenu.Name = "FIBEXFileListMenu";
             resources.ApplyResources(this.FIBEXFileListMenu, "FIBEXFileListMenu");
-            this.FIBEXFileListMenu.PathSelectedEvent += new torneTec.FlexRayMM.GUI.CommonControls.FileListMenu.PathSelected(this.FIBEXFileListMenu_PathSelectedEvent);
+            this.FIBEXFileListMenu.PathSelectedEvent += new torneTec.FlexRayMM.GUI.InternalDesign.Controls.FileListMenu.PathSelected(this.FIBEXFileListMenu_PathSelectedEvent);
             // 
             // ProjectFileListMenu
             // 
@@ -539,7 +539,7 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign
             this.ProjectFileListMenu.MaxCount = ((uint)(6u));
             this.ProjectFileListMenu.Name = "ProjectFileListMenu";
             resources.ApplyResources(this.ProjectFileListMenu, "ProjectFileListMenu");
-            this.ProjectFileListMenu.PathSelectedEvent += new torneTec.FlexRayMM.GUI.CommonControls.FileListMenu.PathSelected(this.ProjectFileListMenu_PathSelectedEvent);
+            this.ProjectFileListMenu.PathSelectedEvent += new torneTec.FlexRayMM.GUI.InternalDesign.Controls.FileListMenu.PathSelected(this.ProjectFileListMenu_PathSelectedEvent);
             // 
             // toolStripSeparator1
             // 

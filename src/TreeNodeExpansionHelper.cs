@@ -3,6 +3,7 @@ using System.Linq;
 using System;
 using System.Windows.Forms;
 using torneTec.FlexRayMM.GUI.CommonControls;
+using torneTec.FlexRayMM.GUI.InternalDesign.Controls;
 using torneTec.FlexRayMM.MessageManager.Interfaces;
 using System.ComponentModel;
 

@@ -4,7 +4,9 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic
     using System.Globalization;
     using System.Collections.Generic;
     using System.ComponentModel;
-    using torneTec.FlexRayMM.FlexRayDataModel.Interfaces;
+    using TorneTec.Hbc.Data;
+    using torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic.Task;
+    using torneTec.FlexRayMM.GUI.InternalDesign.Tools;
 
     /// <summary>
     /// This class represents a converter that parses string to data capture block id
@@ -77,11 +79,10 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic
         /// <param name="provider">The provider of the application task</param>
         private static void RemoveFromOtherTaskUsedIdsFromList(List<int?> standardValues, ApplicationTaskParameterProvider provider)
         {
-            foreach (IElement task in provider.AllOtherApplicationTasks)
+            foreach (IObjectBase task in provider.AllOtherApplicationTasks)
             {
-                // Reads the raw parameter value; anything that is not a boxed int, including an
-                // unset value, counts as not used.
-                int? id = task.GetParameter("DataCaptureId").Value as int?;
+                // An unset value counts as not used.
+                int? id = GlobalAccessor.ParameterAccess.GetParameter<int?>(task, GlobalAccessor.BDASHelper.BusCfgApplicationTaskIfc.Data.DataCaptureId);
 
                 // if id is set -> remove from list of valid choices
                 if (id != null)

@@ -60,8 +60,8 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic
                         // SingleOrDefault passes null when no membership matches the K-matrix ECU
                         // ID, and throws if more than one matches.
                         InsertChild(new HILECUHandler(ecuFromKMatrix, isBeingSimulated, 
-                            ecuMemberships.SingleOrDefault(x => GlobalAccessor.ParameterAccess.GetParameter<string>(x, GlobalAccessor.BDASHelper.BusCfgEcuMembershipIfc.Data.EcuID) == kMatrixEcuId), 
-                            ecuID));
+                            ecuMemberships.SingleOrDefault(x => GlobalAccessor.ParameterAccess.GetParameter<string>(x, GlobalAccessor.BDASHelper.BusCfgEcuMembershipIfc.Data.EcuID) == kMatrixEcuId)), 
+                            ecuID);
                     }
                     else
                     {

@@ -1,11 +1,11 @@
 using System.Collections.Generic;
 using System.Linq;
 using torneTec.FlexRayMM.FlexRayDataModel.Interfaces;
-using torneTec.FlexRayMM.GUI.InternalDesign.Tools.GlobalAccessor;
 using TorneTec.Hbc.Data;
 
 namespace torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic
 {
+    using static torneTec.FlexRayMM.GUI.InternalDesign.Tools.GlobalAccessor;
     /// <summary>
     ///     Helper to manage the xcp configuration user interface
     /// </summary>

@@ -1,10 +1,10 @@
 using System.Collections.Generic;
 using TorneTec.Hbc.Data;
-using torneTec.FlexRayMM.GUI.InternalDesign.Tools.GlobalAccessor;
 using System.Linq;
 
 namespace torneTec.FlexRayMM.GUI.InternalDesign.Comparer
 {
+    using static torneTec.FlexRayMM.GUI.InternalDesign.Tools.GlobalAccessor;
     /// <summary>
     /// Orders configuration signal instances by the switch code of their subframe, then by bit
     /// position; plain frame members get -1 and sort before subframe members.

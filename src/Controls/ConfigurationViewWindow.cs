@@ -937,7 +937,7 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.Controls
       this.components = new System.ComponentModel.Container();
       System.ComponentModel.ComponentResourceManager resources =
        new System.ComponentModel.ComponentResourceManager(typeof(ConfigurationViewWindow));
-      this.multiSelectionTreeView = new torneTec.FlexRayMM.GUI.CommonControls.MultiSelectionTreeView();
+      this.multiSelectionTreeView = new torneTec.FlexRayMM.GUI.InternalDesign.Controls.MultiSelectionTreeView();
       this.treeViewContextMenuStrip = new System.Windows.Forms.ContextMenuStrip(this.components);
       this.ToolStrip = new System.Windows.Forms.ToolStrip();
       this.ECUFilterToolStripSplitButton = new System.Windows.Forms.ToolStripSplitButton();
@@ -1008,7 +1008,7 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.Controls
       this.multiSelectionTreeView.AfterSelect +=
         new System.Windows.Forms.TreeViewEventHandler(this.ConfigurationTreeView_AfterSelect);
       this.multiSelectionTreeView.ItemsDrag +=
-        new System.EventHandler<torneTec.FlexRayMM.GUI.CommonControls.MultiItemDragEventArgs>(this.treeView_ItemsDrag);
+        new System.EventHandler<torneTec.FlexRayMM.GUI.InternalDesign.Controls.MultiItemDragEventArgs>(this.treeView_ItemsDrag);
       this.multiSelectionTreeView.KeyUp +=
         new System.Windows.Forms.KeyEventHandler(this.ConfigurationTreeView_KeyUp);
       this.multiSelectionTreeView.KeyDown +=

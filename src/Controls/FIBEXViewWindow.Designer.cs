@@ -30,7 +30,7 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.Controls
         {
             this.components = new System.ComponentModel.Container();
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(FIBEXViewWindow));
-            this.multiSelectionTreeView = new torneTec.FlexRayMM.GUI.CommonControls.MultiSelectionTreeView();
+            this.multiSelectionTreeView = new torneTec.FlexRayMM.GUI.InternalDesign.Controls.MultiSelectionTreeView();
             this.treeViewContextMenuStrip = new System.Windows.Forms.ContextMenuStrip(this.components);
             this.ToolStrip = new System.Windows.Forms.ToolStrip();
             this.ECUFilterToolStripSplitButton = new System.Windows.Forms.ToolStripSplitButton();
@@ -58,7 +58,7 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.Controls
             this.multiSelectionTreeView.Name = "multiSelectionTreeView";
             this.multiSelectionTreeView.SelectedDragging = false;
             this.multiSelectionTreeView.AfterSelect += new System.Windows.Forms.TreeViewEventHandler(this.FIBEXTreeView_AfterSelect);
-            this.multiSelectionTreeView.ItemsDrag += new System.EventHandler<torneTec.FlexRayMM.GUI.CommonControls.MultiItemDragEventArgs>(this.treeView_ItemsDrag);
+            this.multiSelectionTreeView.ItemsDrag += new System.EventHandler<torneTec.FlexRayMM.GUI.InternalDesign.Controls.MultiItemDragEventArgs>(this.treeView_ItemsDrag);
             // 
             // treeViewContextMenuStrip
             // 
@@ -199,7 +199,7 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.Controls
         private System.Windows.Forms.ToolStripSeparator toolStripSeparator2;
         private System.Windows.Forms.ToolStripSeparator toolStripSeparator3;
         private System.Windows.Forms.ToolStripButton CreateCorrespondingSystemToolStripButton;
-        private torneTec.FlexRayMM.GUI.CommonControls.MultiSelectionTreeView multiSelectionTreeView;
+        private torneTec.FlexRayMM.GUI.InternalDesign.Controls.MultiSelectionTreeView multiSelectionTreeView;
         private System.Windows.Forms.ContextMenuStrip treeViewContextMenuStrip;
         private System.Windows.Forms.ToolStripButton toolStripButton1;
         private torneTec.FlexRayMM.GUI.InternalDesign.Filters.ShortNameFilterDialog shortNameFilterDialog1;

@@ -8,7 +8,6 @@ using torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic.ECU;
 using torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic.Frame;
 using torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic.Signal;
 using torneTec.FlexRayMM.GUI.InternalDesign.Comparer;
-using torneTec.FlexRayMM.GUI.InternalDesign.Controls.ControlHelper;
 using torneTec.FlexRayMM.GUI.InternalDesign.Filters;
 using torneTec.FlexRayMM.GUI.InternalDesign.Tools;
 using torneTec.FlexRayMM.MessageManager.Interfaces;

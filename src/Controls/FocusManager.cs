@@ -29,6 +29,29 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.Controls
             m_CurrentWindow = null;
         }
 
+        /// <summary>
+        /// Creates a new instance of <see cref="FocusManager"/> that tracks every inner window of the form.
+        /// </summary>
+        public FocusManager(System.Windows.Forms.Control form) : this()
+        {
+            AddInnerWindows(form);
+        }
+
+        private void AddInnerWindows(System.Windows.Forms.Control parent)
+        {
+            foreach (System.Windows.Forms.Control control in parent.Controls)
+            {
+                if (control is InnerWindow)
+                {
+                    Add((InnerWindow)control);
+                }
+                else
+                {
+                    AddInnerWindows(control);
+                }
+            }
+        }
+
         public void Add(InnerWindow Window)
         {
             Windows.Add(Window);

@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 using System.Collections.Generic;
-using torneTec.FlexRayMM.GUI.Properties;
 using torneTec.FlexRayMM.DataManager.Interfaces;
 using torneTec.FlexRayMM.ProjectManager.Interfaces;
 using torneTec.FlexRayMM.MessageManager.Interfaces;

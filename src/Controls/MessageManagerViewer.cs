@@ -299,7 +299,7 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.Controls
             // 
             // imageList1
             // 
-            this.imageList1.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject("imageList1.ImageStream")));
+            this.imageList1.Images.AddStrip((System.Drawing.Image)resources.GetObject("imageList1.ImageStrip"));
             this.imageList1.TransparentColor = System.Drawing.Color.Magenta;
             this.imageList1.Images.SetKeyName(0, "Information.bmp");
             this.imageList1.Images.SetKeyName(1, "warning.bmp");

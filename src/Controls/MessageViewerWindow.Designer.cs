@@ -1,6 +1,6 @@
 namespace torneTec.FlexRayMM.GUI.InternalDesign.Controls
 {
-    internal class MessageViewerWindow : torneTec.FlexRayMM.GUI.CommonControls.InnerWindow
+    internal class MessageViewerWindow : torneTec.FlexRayMM.GUI.InternalDesign.Controls.InnerWindow
     {
         /// <summary>
         /// Erforderliche Designervariable.

@@ -7,6 +7,7 @@ using System.Drawing;
 using System.Collections.Generic;
 using System.Collections;
 using torneTec.FlexRayMM.MessageManager.Interfaces;
+using torneTec.FlexRayMM.GUI.CommonControls;
 
 #endregion
 
@@ -501,5 +502,83 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.Controls
         }
 
         public event EventHandler<MultiItemDragEventArgs> ItemsDrag;
+
+        private TreeNode dropTargetNode;
+        private Color dropTargetBackColor;
+        private Color dropTargetForeColor;
+
+        /// <summary>
+        /// When set, dragging over and dropping on a node raise SelectedDragOver and
+        /// SelectedDragDrop with that node, and the node is highlighted while a drop is allowed.
+        /// </summary>
+        [DefaultValue(false)]
+        public bool SelectedDragging { get; set; }
+
+        public event EventHandler<SelectedDragEventArgs> SelectedDragOver;
+
+        public event EventHandler<SelectedDragEventArgs> SelectedDragDrop;
+
+        protected override void OnDragOver(DragEventArgs e)
+        {
+            base.OnDragOver(e);
+            if (SelectedDragging)
+            {
+                e.Effect = DragDropEffects.None;
+                TreeNode node = GetNodeAt(PointToClient(new Point(e.X, e.Y)));
+                if (node != null && SelectedDragOver != null)
+                {
+                    SelectedDragEventArgs args = new SelectedDragEventArgs(e, node);
+                    SelectedDragOver(this, args);
+                    e.Effect = args.Effect;
+                }
+                MarkDropTarget(e.Effect != DragDropEffects.None ? node : null);
+            }
+        }
+
+        protected override void OnDragLeave(EventArgs e)
+        {
+            base.OnDragLeave(e);
+            MarkDropTarget(null);
+        }
+
+        protected override void OnDragDrop(DragEventArgs e)
+        {
+            base.OnDragDrop(e);
+            if (SelectedDragging)
+            {
+                MarkDropTarget(null);
+                TreeNode node = GetNodeAt(PointToClient(new Point(e.X, e.Y)));
+                if (node != null && SelectedDragDrop != null)
+                {
+                    SelectedDragEventArgs args = new SelectedDragEventArgs(e, node);
+                    SelectedDragDrop(this, args);
+                    e.Effect = args.Effect;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Highlights the node a drop would go to, restoring the colours of the one before.
+        /// </summary>
+        private void MarkDropTarget(TreeNode node)
+        {
+            if (node == dropTargetNode)
+            {
+                return;
+            }
+            if (dropTargetNode != null)
+            {
+                dropTargetNode.BackColor = dropTargetBackColor;
+                dropTargetNode.ForeColor = dropTargetForeColor;
+            }
+            dropTargetNode = node;
+            if (node != null)
+            {
+                dropTargetBackColor = node.BackColor;
+                dropTargetForeColor = node.ForeColor;
+                node.BackColor = SystemColors.Highlight;
+                node.ForeColor = SystemColors.HighlightText;
+            }
+        }
     }
 }

@@ -507,7 +507,7 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic.ECU
     using System.Collections.Generic;
     using System.ComponentModel;
     using System.Linq;
-    using torneTec.FlexRayMM.GUI.InternalDesign.Tools.GlobalAccessor;
+    using static torneTec.FlexRayMM.GUI.InternalDesign.Tools.GlobalAccessor;
     
     /// <summary>
     /// This class is a converter for the ECU type of the Flexray Configuration property grid.

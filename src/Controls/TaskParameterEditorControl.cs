@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic;
+using torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic.Task;
 
 namespace torneTec.FlexRayMM.GUI.InternalDesign.Controls
 {

@@ -1,5 +1,5 @@
 using torneTec.FlexRayMM.GUI.CommonControls;
-using torneTec.FlexRayMM.GUI.InternalDesign.Controls.ElementSelectionPanel;
+using static torneTec.FlexRayMM.GUI.InternalDesign.Controls.ElementSelectionPanel;
 
 namespace torneTec.FlexRayMM.GUI.InternalDesign.Filters
 {

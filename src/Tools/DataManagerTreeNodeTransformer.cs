@@ -15,7 +15,6 @@ using torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic.Signal;
 using torneTec.FlexRayMM.GUI.CommonControls;
 using torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic.Channel;
 
-using torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic.TreeNodeCreationHints;
 using torneTec.FlexRayMM.ProjectManager.Interfaces;
 using TorneTec.Hbc.Data.Helpers.Helpers;
 namespace torneTec.FlexRayMM.GUI.InternalDesign.Tools
@@ -389,6 +388,33 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.Tools
         #endregion "Data to Task"
 
         #region "remove methods"
+        public void RemoveElementHandlersFromConfiguration(IEnumerable<IHILElementHandler> hilElementHandlers)
+        {
+            IdSPACENodeConfigurationSupporter torneTecNodeConfigurationSupporter = this.m_FlexRayConfigManager.GetdSPACENodeConfigurationSupporter();
+
+            foreach (IHILElementHandler element in hilElementHandlers)
+            {
+                IHILElementHandler hilElementHandler = element;
+
+                if (hilElementHandler.IsSimulated)
+                {
+                    SetToFrameOrSubFrameIfUnderSendingOrNM(ref hilElementHandler);
+                    this.RemoveElementHandlerFromConfiguration(hilElementHandler, torneTecNodeConfigurationSupporter.RemoveFrameFromSimulation, torneTecNodeConfigurationSupporter.RemoveSignalFromSimulation);
+                }
+                else
+                {
+                    SetToFrameOrSubFrameIfUnderNM(ref hilElementHandler);
+                    this.RemoveElementHandlerFromConfiguration(hilElementHandler, torneTecNodeConfigurationSupporter.RemoveFrameFromMonitoring, torneTecNodeConfigurationSupporter.RemoveSignalFromMonitoring);
+                }
+            }
+
+            this.FIBEXRootElement.SynchronizeBranch();
+            this.SimulationRootElement.SynchronizeBranch();
+            this.MonitoringRootElement.SynchronizeBranch();
+            this.TaskRootElement.SynchronizeBranch();
+            this.ReconfigureChannelMemberships();
+        }
+
         /// <summary>
         /// Returns true if at least one frame or signal was passed to the remove delegate. Elements
         /// whose bus configuration entity or port no longer exists are skipped.

@@ -7,6 +7,7 @@ using System.Windows.Forms.Design;
 using System.Windows.Forms;
 using torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic.Task;
 using torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic;
+using torneTec.FlexRayMM.GUI.InternalDesign.Controls;
 
 namespace torneTec.FlexRayMM.GUI.InternalDesign.TypeEditors
 {

@@ -13,6 +13,7 @@ using CMN_DS.Interfaces.Common;
 
 namespace torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic.Channel
 {
+    using static torneTec.FlexRayMM.GUI.InternalDesign.Tools.GlobalAccessor;
     /// <summary>
     /// Tree node for one bus channel. Its children are frame handlers built from the HIL ports it
     /// is given. With no channel it stands for the logical AB channel across all top-level ports.

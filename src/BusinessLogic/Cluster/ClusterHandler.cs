@@ -6,7 +6,6 @@ using Controls = torneTec.FlexRayMM.GUI.InternalDesign.Controls;
 using Generators = torneTec.FlexRayMM.GeneratorsManager.Interfaces;
 using IDataHandler = torneTec.FlexRayMM.FlexRayConfigurationManager.Interfaces;
 using IProjectNodeHandler = torneTec.FlexRayMM.FlexRayConfigurationManager.Interfaces;
-using MessageIDList = torneTec.FlexRayMM.FlexRayConfigurationManager.Interfaces.MessageIDList;
 using UpdateManagerInterfaces = torneTec.FlexRayMM.FlexRayConfigurationUpdateManager.Interfaces;
 
 namespace torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic.Cluster

@@ -3,11 +3,10 @@ using System.ComponentModel;
 using TorneTec.Hbc.Data;
 using torneTec.FlexRayMM.FlexRayConfigurationManager.Interfaces;
 using torneTec.FlexRayMM.GUI.CommonControls;
-using torneTec.FlexRayMM.GUI.InternalDesign.Tools.GlobalAccessor;
-using torneTec.FlexRayMM.GUI.ParameterDescriptor;
 using System.Linq;
 namespace torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic.ECU
 {
+    using static torneTec.FlexRayMM.GUI.InternalDesign.Tools.GlobalAccessor;
     /// <summary>
     /// Lets the property grid expand this provider as a nested object.
     /// </summary>

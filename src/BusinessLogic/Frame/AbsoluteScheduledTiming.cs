@@ -4,7 +4,6 @@ using System.Text;
 using System.Windows.Forms;
 using torneTec.Bus.Common.BusDataAccessSupporter.Interfaces.FlexRayDataModel;
 using torneTec.FlexRayMM.FlexRayConfigurationManager.Interfaces;
-using torneTec.FlexRayMM.GUI.CommonControls.PropertyGridTools;
 using torneTec.FlexRayMM.GUI.InternalDesign.Tools;
 using TorneTec.Hbc.Data;
 

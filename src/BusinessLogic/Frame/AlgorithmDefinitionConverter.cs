@@ -7,7 +7,6 @@ using System.Linq;
 using System.Collections.Generic;
 using System;
 using torneTec.FlexRayMM.FlexRayConfigurationManager.Interfaces;
-using torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic.Services;
 
 namespace torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic.Frame 
 {

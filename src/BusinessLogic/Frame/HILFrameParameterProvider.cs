@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using torneTec.FlexRayMM.GUI.InternalDesign.Tools;
-using torneTec.FlexRayMM.GUI.InternalDesign.GUITree;
 using TorneTec.Hbc.Data;
 using torneTec.FlexRayMM.FlexRayConfigurationManager.Interfaces;
 using System.ComponentModel;

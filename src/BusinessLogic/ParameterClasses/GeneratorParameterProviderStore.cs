@@ -4,6 +4,7 @@ using System;
 using System.ComponentModel;
 using torneTec.FlexRayMM.AbstractGenerator.Interfaces;
 using torneTec.FlexRayMM.FlexRayDataModel.Interfaces;
+using torneTec.FlexRayMM.GUI.CommonControls;
 using torneTec.FlexRayMM.GUI.InternalDesign.Attributes;
 
 using torneTec.FlexRayMM.GUI.InternalDesign.Tools;

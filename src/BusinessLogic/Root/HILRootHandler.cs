@@ -3,7 +3,6 @@
 using torneTec.Bus.Common.BusDataAccessSupporterBase.Interfaces.Common;
 using torneTec.FlexRayMM.FlexRayConfigurationManager.Interfaces;
 using torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic.ECU;
-using torneTec.FlexRayMM.GUI.InternalDesign.Tools.BusCfgWrapper;
 using torneTec.FlexRayMM.GUI.InternalDesign.Tools;
 using System.Linq;
 using torneTec.Bus.Common.BusDataAccessSupporter.Interfaces.FlexRayDataModel;
@@ -102,7 +101,7 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic.Root
                                 string ecuID = GlobalAccessor.BDASHelper.KMatrixIdAccessor.GetValue(ecu);
                                 // SingleOrDefault gives null when no membership has this EcuID and
                                 // throws when more than one has it.
-                                InsertChild(new HILECUHandler(ecu, isSimulated, ecuMemberships.SingleOrDefault(x => GlobalAccessor.ParameterAccess.GetParameter<string>(x, GlobalAccessor.BDASHelper.BusCfgEcuMembershipIfc.Data.EcuID) == ecuID), newKey), newKey);
+                                InsertChild(new HILECUHandler(ecu, isSimulated, ecuMemberships.SingleOrDefault(x => GlobalAccessor.ParameterAccess.GetParameter<string>(x, GlobalAccessor.BDASHelper.BusCfgEcuMembershipIfc.Data.EcuID) == ecuID)), newKey);
                             }
                             else
                             {

@@ -5,7 +5,6 @@ using torneTec.Common.Foundation.BasicDataStructureInterfaces;
 using torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic.Frame;
 using torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic.Root;
 using torneTec.FlexRayMM.GUI.InternalDesign.Tools;
-using torneTec.FlexRayMM.GUI.InternalDesign.Controls.ToolTips;
 using torneTec.Bus.Common.BusDataAccessSupporter.Interfaces.FlexRayDataModel;
 using torneTec.FlexRayMM.FlexRayConfigurationManager.Interfaces;
 

@@ -4,7 +4,6 @@ using torneTec.FlexRayMM.FlexRayConfigurationManager.Interfaces;
 using System.ComponentModel;
 using System.Drawing.Design;
 using TorneTec.Hbc.Data;
-using torneTec.FlexRayMM.GUI.InternalDesign.Tools.GlobalAccessor;
 using torneTec.FlexRayMM.GUI.InternalDesign.TypeEditors;
 using torneTec.FlexRayMM.FlexRayDataModel.Interfaces;
 using torneTec.Bus.Common.BusDataAccessSupporter.Interfaces.FlexRayDataModel;
@@ -12,6 +11,7 @@ using System.Linq;
 
 namespace torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic.Task
 {
+    using static torneTec.FlexRayMM.GUI.InternalDesign.Tools.GlobalAccessor;
 /// <summary>
 /// the property provider for an application task element is a bit more extended than the one for a task
 /// </summary>

@@ -3,12 +3,12 @@ using System.Collections.Generic;
 using System.Text;
 using System.ComponentModel;
 
-using torneTec.FlexRayMM.GUI.InternalDesign.Tools.GlobalAccessor;
 using torneTec.Bus.Common.BusDataAccessSupporter.Interfaces.FlexRayDataModel;
 using torneTec.FlexRayMM.FlexRayConfigurationManager.Interfaces;
 
 namespace torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic.Task
 {
+    using static torneTec.FlexRayMM.GUI.InternalDesign.Tools.GlobalAccessor;
 
   /// <summary>
   /// Adapter for the property browser to access application task timing data

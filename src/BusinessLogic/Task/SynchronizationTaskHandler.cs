@@ -1,7 +1,6 @@
 namespace torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic.Task
 {
     using TorneTec.Hbc.Data;
-    using InternalDesign.Interfaces.Task;
 
     /// <summary>
     /// wrapper for an synchronization task

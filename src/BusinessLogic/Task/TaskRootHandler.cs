@@ -1,11 +1,11 @@
 using System.Collections.Generic;
 using System.Linq;
 using TorneTec.Hbc.Data;
-using torneTec.FlexRayMM.GUI.InternalDesign.Tools.GlobalAccessor;
 using torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic;
 
 namespace torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic.Task
 {
+    using static torneTec.FlexRayMM.GUI.InternalDesign.Tools.GlobalAccessor;
     /// <summary>
     /// handler for the root tasks
     /// </summary>

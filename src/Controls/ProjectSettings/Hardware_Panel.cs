@@ -6,7 +6,7 @@ using System.Windows.Forms;
 
 using torneTec.FlexRayMM.FlexRayConfigurationManager.Interfaces;
 using torneTec.FlexRayMM.MessageManager.Interfaces;
-using TorneTec.Hbc.Data.Helpers;
+using Helpers = TorneTec.Hbc.Data.Helpers.Helpers;
 using torneTec.Bus.Common.BusDataAccessSupporterBase.Interfaces.Common;
 using torneTec.FlexRayMM.GUI.InternalDesign.Tools;
 

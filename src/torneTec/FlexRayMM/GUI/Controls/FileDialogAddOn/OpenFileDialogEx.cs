@@ -368,7 +368,7 @@ namespace torneTec.FlexRayMM.GUI.Controls.FileDialogAddOn
 			this.Controls.Add(this.gb_FileInfo);
 			this.FileDlgCaption = "Select a Communication Cluster";
 			this.FileDlgDefaultExt = "xml";
-			this.FileDlgDefaultViewMode = torneTec.FlexRayMM.GUI.CommonControls.FolderViewMode.List;
+			this.FileDlgDefaultViewMode = FolderViewMode.List;
 			this.FileDlgEnableOkBtn = false;
 			this.FileDlgFilter = "";
 			this.FileDlgOkCaption = "Select";
