@@ -3,7 +3,6 @@
 // spelling is here with the same value), and the FIBEX names the matrix import stores.
 namespace torneTec.FlexRayMM.FlexRayDataModel.Interfaces
 {
-    public enum EChannelPosition { First, Second, CH1 = First, channelA = First, eCP_CHANNEL_A = First }
     public enum EFrameTriggeringType { Cyclic, Event, CyclicEvent, CyclicSubframe, EventSubframe, CyclicEventSubframe, StaticCyclic, StaticEvent, StaticCyclicEvent, StaticCyclicSubframe, StaticEventSubframe, StaticCyclicEventSubframe }
     public enum EFrameContentType { Data, NetworkManagement, NMOnly, XCP, XCPINFO, StaticXcp, DynamicXcp, XcpFrameDaq, XcpFrameData }
     public enum ERXMembership { Identical, RXPool }
