@@ -587,6 +587,7 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign
             // 
             // ViewToolStripMenuItem
             // 
+            this.ViewToolStripMenuItem.Form = this;
             this.ViewToolStripMenuItem.Name = "ViewToolStripMenuItem";
             resources.ApplyResources(this.ViewToolStripMenuItem, "ViewToolStripMenuItem");
             // 

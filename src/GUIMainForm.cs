@@ -658,7 +658,8 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign
                 string ctrlModul = boards[2].Equals("*") ? this.HardwareWrapper.UsedControllerModule : boards[2];
                 using (var transaction = TorneTec.Hbc.Data.Helpers.Helpers.TransactionHelper.CreateWriteTransaction(((IDataContainer)GlobalAccessor.BDASHelper.BusCfgData).Access.TransactionAspect, "SetBoard", true))
                 {
-                    if (this.HardwareWrapper.CheckHardwareConfiguration(procBoard, ioBoard, ctrlModul) == EBoardTypeCompatibilityLevel.NothingMatches)
+                    EBoardTypeCompatibilityLevel level = this.HardwareWrapper.CheckHardwareConfiguration(procBoard, ioBoard, ctrlModul);
+                    if (level == EBoardTypeCompatibilityLevel.Ok || level == EBoardTypeCompatibilityLevel.TaskIdle)
                     {
                         this.HardwareWrapper.SetHardwareConfiguration(procBoard, ioBoard, ctrlModul);
                         return;
@@ -1233,7 +1234,7 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign
                 Environment.ExitCode = -1;
                 return;
             }
-            string genPath = torneTec.FlexRayMM.GUI.InternalDesign.Tools.Helper.GetFlagArgument('g');
+            string genPath = torneTec.FlexRayMM.GUI.InternalDesign.Tools.Helper.GetFlagArgument('g')?.Trim();
             // A missing -g argument leaves the current generation path in place.
             if (genPath != null)
             {

@@ -370,11 +370,9 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.Controls
 
         void MessageManagerViewer_Load(object sender, EventArgs e)
         {
-            // Fills the list with messages that arrived before the control was loaded.
-            foreach (var item in m_Provider.AllMessages)
-            {
-                Provider_NewMessageReceived(item);
-            }
+            // Refills the list with every message; those that arrived after the provider was set
+            // are already listed and would otherwise show twice.
+            Rebuild();
         }
 
         #endregion

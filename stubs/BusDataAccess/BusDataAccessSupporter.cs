@@ -56,7 +56,8 @@ namespace torneTec.Bus.Common.BusDataAccessSupporterBase.Interfaces.Common
         public DataStore Store { get; private set; }
         public TData Data { get; private set; }
         public TRelations Relations { get; private set; }
-        public IEnumerable<IObjectBase> TopNodes => Store.OfKind(Kind).ToList();
+        /// <summary>Live: each enumeration reads the store again (callers keep it across changes).</summary>
+        public IEnumerable<IObjectBase> TopNodes { get { foreach (IObjectBase o in Store.OfKind(Kind).ToList()) yield return o; } }
         public bool CanHandleEntity(IObjectBase obj) => obj is DataObject o && o.Is(Kind);
         public bool ContainsEntity(string id) => GetEntity(id) != null;
         public IObjectBase GetEntity(string id) => Store.Find(id) is DataObject o && o.Is(Kind) ? o : null;

@@ -36,6 +36,7 @@ namespace torneTec.FlexRayMM.FlexRayConfigurationManager
             m_Memberships = new CCMembershipHandler(BusCfg, KMatrix);
             m_KMatrixHandler = new KMatrixHandler(this, kMatrixData, sendMessage);
             m_Supporter = new Supporter.NodeConfigurationSupporter(KMatrix, BusCfg);
+            m_ParameterAccess.Changed += () => IsChanged = true;
             CreateDefaultConfiguration();
         }
 

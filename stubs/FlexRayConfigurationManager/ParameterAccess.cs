@@ -1,7 +1,8 @@
 // Stand-in for the parameter access of the FlexRay configuration manager: reads and writes the named
 // values of the objects in the data store. K-matrix values are read-only; a bus-configuration value is
-// editable unless its object holds false under ConfigurableKey(name). Also finds the HIL frames and
-// ports that belong together and copies a port value to the other ports of a signal's frame.
+// editable unless its object holds false under ConfigurableKey(name); writing a new value raises Changed
+// (the configuration manager then counts as changed). Also finds the HIL frames and ports that belong
+// together and copies a port value to the other ports of a signal's frame.
 using System.Collections.Generic;
 using System.Linq;
 using TorneTec.Hbc.Data;
@@ -23,7 +24,18 @@ namespace torneTec.FlexRayMM.FlexRayConfigurationManager
         public TResult GetParameter<T, TResult>(IObjectBase element, IDataAccessor<T> parameter)
             => (TResult)DataObject.Convert(parameter.GetValue(element), typeof(TResult));
 
-        public void SetParameter<T>(IObjectBase element, IDataAccessor<T> parameter, T value) => ((DataObject)element).Set(NameOf(parameter), value);
+        /// <summary>Raised when a written value differs from the stored one.</summary>
+        public event System.Action Changed;
+
+        public void SetParameter<T>(IObjectBase element, IDataAccessor<T> parameter, T value)
+        {
+            bool changed = !Equals(((DataObject)element).Get(NameOf(parameter)), value);
+            ((DataObject)element).Set(NameOf(parameter), value);
+            if (changed)
+            {
+                Changed?.Invoke();
+            }
+        }
 
         public bool GetConfigurable<T>(IObjectBase element, IDataAccessor<T> parameter)
             => element is DataObject o && o.Kind.StartsWith("BusCfg.") && !(o.Get(ConfigurableKey(NameOf(parameter))) is false);

@@ -48,7 +48,7 @@ namespace torneTec.FlexRayMM.ProjectManager.Interfaces
 
         event IsChangedPropertyChanged IsChangedPropertyChangedEvent;
 
-        /// <summary>Raised after the components were loaded or cleared.</summary>
+        /// <summary>Raised after the components were loaded or cleared, before the project counts as unchanged.</summary>
         event EventHandler DataSetOrClearedEvent;
 
         void Clear();
@@ -114,8 +114,8 @@ namespace torneTec.FlexRayMM.ProjectManager
                 component.Value.ClearDataStructure();
             }
             CurrentProjectName = null;
-            SetUnchanged();
             DataSetOrClearedEvent?.Invoke(this, EventArgs.Empty);
+            SetUnchanged();
         }
 
         public bool Load(string projectPath)
@@ -155,8 +155,8 @@ namespace torneTec.FlexRayMM.ProjectManager
                 return false;
             }
             CurrentProjectName = projectPath;
-            SetUnchanged();
             DataSetOrClearedEvent?.Invoke(this, EventArgs.Empty);
+            SetUnchanged();
             return true;
         }
 

@@ -21,7 +21,7 @@ namespace FlexRayConfigurationTool.Tests
                 Assert.NotNull(MainFormFixture.Get<FIBEXViewWindow>(form, "fibexViewWindow1").FIBEXTreeView);
                 Assert.NotNull(MainFormFixture.Get<MessageViewerWindow>(form, "messageViewerWindow1").MessageProvider);
                 ListView messages = MainFormFixture.Get<ListView>(MainFormFixture.Get<MessageManagerViewer>(MainFormFixture.Get<MessageViewerWindow>(form, "messageViewerWindow1"), "messageManagerViewer1"), "listView1");
-                Assert.Contains(messages.Items.Cast<ListViewItem>(), item => item.SubItems[2].Text.Contains("licence"));
+                Assert.Contains(messages.Items.Cast<ListViewItem>(), item => item.SubItems[2].Text.StartsWith("GUI_WrongPlatform"));
             }
             });
         }

@@ -15,7 +15,8 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic.Signal
     /// </summary>
     class HILSignalInstanceHandler : 
         HILHandlerBase, 
-        IHILSignalInstanceHandler
+        IHILSignalInstanceHandler,
+        ISubFrameHandler
     {
         /// <summary>
         /// Initializes a new instance of the <see cref="HILSignalInstanceHandler" /> class

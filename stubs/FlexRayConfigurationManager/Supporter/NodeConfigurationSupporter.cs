@@ -60,6 +60,8 @@ namespace torneTec.FlexRayMM.FlexRayConfigurationManager.Supporter
             {
                 frame = B.Create("Frame", BusId(kmFrame, kmPort), kmFrame.ShortName);
                 DataStore.Ref(frame, "ECUFrameRef", kmFrame);
+                // A sender's key slot frame stays a key slot (startup and sync, or sync only) in the configuration.
+                frame.Set("FlexRayKeyFrameType", kmFrame.Get<bool>("IsStartUpFrame") ? EFlexRayKeySlotType.StartupSyncFrame : kmFrame.Get<bool>("IsSyncFrame") ? EFlexRayKeySlotType.KeySlot : EFlexRayKeySlotType.NoKeySlot);
                 DataStore.Link(B.Create("LPDU", null, kmFrame.ShortName), frame);
             }
             DataObject port = B.Create(kmPort.Is("KMatrix.InPort") ? "InPort" : "OutPort", null, element.ShortName);
