@@ -261,13 +261,11 @@ namespace FlexRayConfigurationTool.Tests
         }
 
         /// <summary>
-        /// Imports the sample matrix (as MainFormFixture.Import, with the data file found beside the test assembly,
-        /// since the domain's shadow copy holds none) and drags the ECU of the FIBEX view onto the simulation view.
+        /// Imports the sample matrix and drags the ECU of the FIBEX view onto the simulation view.
         /// </summary>
         private static DataManagerTreeNodeTransformer ImportAndSimulate(GUIMainForm form, string ecuName)
         {
-            Assert.True((bool)MainFormFixture.Call(form, "GetFixbexPath", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "Sample.xml"), false));
-            Assert.True(MainFormFixture.RunWorker(form, WorkerThreadType.FibexImport));
+            Assert.True(MainFormFixture.Import(form));
             DataManagerTreeNodeTransformer transformer = MainFormFixture.Get<DataManagerTreeNodeTransformer>(form, "dataTransformer");
             ConfigurationViewWindow simulation = View(form, 1);
             IFilterTreeNode ecu = Ecu(transformer, ecuName);

@@ -29,8 +29,7 @@ namespace FlexRayConfigurationTool.Tests
         private static GUIMainForm ImportedForm()
         {
             GUIMainForm form = MainFormFixture.Create();
-            Assert.True((bool)MainFormFixture.Call(form, "GetFixbexPath", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "Sample.xml"), false));
-            Assert.True(MainFormFixture.RunWorker(form, WorkerThreadType.FibexImport));
+            Assert.True(MainFormFixture.Import(form));
             return form;
         }
 
@@ -228,7 +227,7 @@ namespace FlexRayConfigurationTool.Tests
                     crc = OpenSettings(form).crc_panel;
                     MainFormFixture.Get<ListView>(crc, "algorithmListView").Items.Clear();
                     MainFormFixture.Get<TextBox>(crc, "headerPathTextBox").Text = "";
-                    Assert.Throws<XmlSchemaValidationException>(() => crc.ImportCRCFile(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "Sample.xml")));
+                    Assert.Throws<XmlSchemaValidationException>(() => crc.ImportCRCFile(MainFormFixture.DataFile("Sample.xml")));
                     Assert.Empty(Algorithms(crc));
                     crc.ImportCRCFile(file);
                     Assert.Equal(new[] { "Algorithm 0=0", "Algorithm 1=1" }, Algorithms(crc));
