@@ -34,22 +34,7 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.Controls
         /// </summary>
         public FocusManager(System.Windows.Forms.Control form) : this()
         {
-            AddInnerWindows(form);
-        }
-
-        private void AddInnerWindows(System.Windows.Forms.Control parent)
-        {
-            foreach (System.Windows.Forms.Control control in parent.Controls)
-            {
-                if (control is InnerWindow)
-                {
-                    Add((InnerWindow)control);
-                }
-                else
-                {
-                    AddInnerWindows(control);
-                }
-            }
+            InnerWindowToolStripMenuItem.FindInnerWindows(form).ForEach(Add);
         }
 
         public void Add(InnerWindow Window)

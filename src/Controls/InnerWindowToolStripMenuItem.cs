@@ -186,20 +186,33 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.Controls
         /// <returns>Inner window found</returns>
         public ICollection<ToolStripMenuItem> GetAllInnerWindows(Control root)
         {
-            // Recursion stops at an InnerWindow, so windows nested inside another inner window get
-            // no entry of their own.
             List<ToolStripMenuItem> RslList = new List<ToolStripMenuItem>();
             InnerWindowManager c; 
+            foreach (InnerWindow cChild in FindInnerWindows(root))
+            {
+                c = new InnerWindowManager(cChild);
+                RslList.Add(c);
+            }
+            return RslList;
+        }
+
+        /// <summary>
+        /// Returns the inner windows below the specified root
+        /// </summary>
+        internal static List<InnerWindow> FindInnerWindows(Control root)
+        {
+            // Recursion stops at an InnerWindow, so windows nested inside another inner window get
+            // no entry of their own.
+            List<InnerWindow> RslList = new List<InnerWindow>();
             foreach (Control cChild in root.Controls)
             {
                 if (cChild is InnerWindow)
                 {
-                    c = new InnerWindowManager((InnerWindow)cChild);
-                    RslList.Add(c);
+                    RslList.Add((InnerWindow)cChild);
                 }
                 else
                 {
-                    RslList.AddRange(GetAllInnerWindows(cChild));
+                    RslList.AddRange(FindInnerWindows(cChild));
                 }
             }
             return RslList;

@@ -503,13 +503,9 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.Controls
 
         public event EventHandler<MultiItemDragEventArgs> ItemsDrag;
 
-        private TreeNode dropTargetNode;
-        private Color dropTargetBackColor;
-        private Color dropTargetForeColor;
-
         /// <summary>
         /// When set, dragging over and dropping on a node raise SelectedDragOver and
-        /// SelectedDragDrop with that node, and the node is highlighted while a drop is allowed.
+        /// SelectedDragDrop with that node.
         /// </summary>
         [DefaultValue(false)]
         public bool SelectedDragging { get; set; }
@@ -531,14 +527,7 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.Controls
                     SelectedDragOver(this, args);
                     e.Effect = args.Effect;
                 }
-                MarkDropTarget(e.Effect != DragDropEffects.None ? node : null);
             }
-        }
-
-        protected override void OnDragLeave(EventArgs e)
-        {
-            base.OnDragLeave(e);
-            MarkDropTarget(null);
         }
 
         protected override void OnDragDrop(DragEventArgs e)
@@ -546,7 +535,6 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.Controls
             base.OnDragDrop(e);
             if (SelectedDragging)
             {
-                MarkDropTarget(null);
                 TreeNode node = GetNodeAt(PointToClient(new Point(e.X, e.Y)));
                 if (node != null && SelectedDragDrop != null)
                 {
@@ -554,30 +542,6 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.Controls
                     SelectedDragDrop(this, args);
                     e.Effect = args.Effect;
                 }
-            }
-        }
-
-        /// <summary>
-        /// Highlights the node a drop would go to, restoring the colours of the one before.
-        /// </summary>
-        private void MarkDropTarget(TreeNode node)
-        {
-            if (node == dropTargetNode)
-            {
-                return;
-            }
-            if (dropTargetNode != null)
-            {
-                dropTargetNode.BackColor = dropTargetBackColor;
-                dropTargetNode.ForeColor = dropTargetForeColor;
-            }
-            dropTargetNode = node;
-            if (node != null)
-            {
-                dropTargetBackColor = node.BackColor;
-                dropTargetForeColor = node.ForeColor;
-                node.BackColor = SystemColors.Highlight;
-                node.ForeColor = SystemColors.HighlightText;
             }
         }
     }

@@ -137,20 +137,23 @@ namespace torneTec.Bus.Common.BusDataAccessSupporter.Interfaces.FlexRayDataModel
         public ITransactionAspect TransactionAspect { get; } = new TransactionAspect();
     }
 
-    public class KMatrixData : IKMatrixData
+    /// <summary>The typed entities of one store.</summary>
+    public class ModelData<TEntities> : IDataContainer
     {
-        public KMatrixData(DataStore store) { Store = store; Entities = Generator.Entities<IKMatrixEntities>(store); }
-        public IKMatrixEntities Entities { get; }
+        public ModelData(DataStore store) { Store = store; Entities = Generator.Entities<TEntities>(store); }
+        public TEntities Entities { get; }
         public IDataAccess Access { get; } = new DataAccess();
         public DataStore Store { get; }
     }
 
-    public class BusCfgData : IBusCfgData
+    public class KMatrixData : ModelData<IKMatrixEntities>, IKMatrixData
     {
-        public BusCfgData(DataStore store) { Store = store; Entities = Generator.Entities<IBusCfgEntities>(store); }
-        public IBusCfgEntities Entities { get; }
-        public IDataAccess Access { get; } = new DataAccess();
-        public DataStore Store { get; }
+        public KMatrixData(DataStore store) : base(store) { }
+    }
+
+    public class BusCfgData : ModelData<IBusCfgEntities>, IBusCfgData
+    {
+        public BusCfgData(DataStore store) : base(store) { }
     }
 }
 

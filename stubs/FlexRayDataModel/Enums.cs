@@ -11,7 +11,7 @@ namespace torneTec.FlexRayMM.FlexRayDataModel.Interfaces
     public enum EMembershipDirection { RX, TX, MON, ALL }
     public enum EFlexRayKeySlotType { NoKeySlot, KeySlot, LeadingKeySlot, StartupSyncFrame }
     public enum EECUDisableMode { Frame, Buffer }
-    public enum EElementType { TORNETECNode, ECUNetworkFileInfo, HilFrame, HilSignal, DataType, Buffer }
+    public enum EElementType { }
     public enum ESubPDUType { STATIC }
     public enum ETaskType { ApplicationTask, StaticCommunicationTask, DynamicCommunicationTask }
     public enum ESupportedBoardType { t1060, PB100, PB200 }

@@ -20,7 +20,6 @@ namespace TorneTec.Hbc.Data
         public DataAccessor(string name) { Name = name; }
         public string Name { get; }
         public T GetValue(IObjectBase obj) => (T)DataObject.Convert((obj as DataObject)?.Get(Name), typeof(T));
-        public void SetValue(IObjectBase obj, T value) => ((DataObject)obj).Set(Name, value);
     }
 
     /// <summary>Reads the objects linked to an object under the relation <see cref="Name"/>.</summary>
@@ -159,12 +158,6 @@ namespace TorneTec.Hbc.Data
         {
             ((DataObject)from).Add(name, to);
             ((DataObject)to).Add(name + "Of", from);
-        }
-
-        public static void Unref(IObjectBase from, string name, IObjectBase to)
-        {
-            ((DataObject)from).Drop(name, to);
-            ((DataObject)to).Drop(name + "Of", from);
         }
 
         /// <summary>Removes the object and every link to it; with withChildren also its children of this store that have no other parent.</summary>

@@ -1,5 +1,5 @@
 // Stand-in for the message manager of the product's other assemblies: keeps the messages sent to it
-// (id, priority, sender, parameters, time), tells its listeners of each new one, counts them by
+// (id, priority, parameters, time), tells its listeners of each new one, counts them by
 // priority and clears them on request.
 using System;
 using System.Collections.Generic;
@@ -17,11 +17,11 @@ namespace torneTec.FlexRayMM.MessageManager.Interfaces
     {
         BGU_DOESNT_EXIST, CRC_INVALID_XML, ERR_FILEACCESS_FAILED, ERR_FILENAME_COULD_NOT_BE_PROCESSED,
         ERR_GENERATION_CANCELED, ERR_NOT_ENOUGH_RIGHTS, ERR_XMLError, FEX2_PF_DIFFERENT_TIMING_COMPARED_TO_HW,
-        FEX2_PF_PATH_NOT_FOUND, FlexRayMM_ApplicationGUI_SetHardwareConfiguration, GENERATION_FINISHED, GENERATION_STARTED,
+        FlexRayMM_ApplicationGUI_SetHardwareConfiguration, GENERATION_FINISHED, GENERATION_STARTED,
         GENMANIF_TaskAnnouncementFinishedCodeGenerationResultSuccessfull, GENMANIF_TaskAnnouncementStartingCodeGeneration,
         GUIMANIF_BeginLoadingFrameConfigurationFile, GUIMANIF_EndLoadingFrameConfigurationFile,
         GUIMANIF_Error_FileCorruptedOrWrongFormat, GUIMANIF_Error_FileDoesNotExist, GUIMANIF_Error_FileNameIsInvalid,
-        GUIMANIF_Error_FileNameIsNull, GUIMANIF_Error_FileNameIsTooLong, GUIMANIF_Error_FrameConfigCorruptedOrWrongFormat,
+        GUIMANIF_Error_FrameConfigCorruptedOrWrongFormat,
         GUIMANIF_Warning_FrameNameOfIdIsNotAssignedToAnyHilFrameName, GUI_WrongPlatform, InvalidDragDropElement,
         MSG_CRCFileGenErrCouldNotOpenFile, MSG_CRCFileGenErrFileOrDirectorryAccessPermissionDenied, MSG_CRCFileGenErrIOError,
         MSG_CRCFileGenErrIllegalOrTooLongPath, MSG_CRCFileGenErrInvalidCharInPath, MSG_CRCFileGenErrInvalidPath,
@@ -37,9 +37,9 @@ namespace torneTec.FlexRayMM.MessageManager.Interfaces
     /// </summary>
     public enum MessagePriority
     {
-        Information = 0, Info = Information, InformationalMessage = Information, MessagePriority_Hint = Information, VeryHigh = Information,
-        Warning = 1, WarningMessage = Warning, Low = Warning,
-        Error = 2, ERROR = Error, ErrorMessage = Error, High = Error, Medium = Error, MessagePriority_High = Error,
+        Information = 0, Info = Information, MessagePriority_Hint = Information, VeryHigh = Information,
+        Warning = 1, Low = Warning,
+        Error = 2, ERROR = Error, High = Error, Medium = Error, MessagePriority_High = Error,
         Critical = 3,
     }
 
@@ -78,18 +78,16 @@ namespace torneTec.FlexRayMM.MessageManager
     /// <summary>One message kept by the manager; its text is the id followed by the values sent with it.</summary>
     public class Message : IMessage
     {
-        public Message(MessageIDList id, MessagePriority priority, object sender, object[] parameters)
+        public Message(MessageIDList id, MessagePriority priority, object[] parameters)
         {
             Id = id;
             Priority = priority;
-            Sender = sender;
             Parameters = parameters ?? new object[0];
             SendingTime = DateTime.Now;
         }
 
         public MessageIDList Id { get; }
         public MessagePriority Priority { get; }
-        public object Sender { get; }
         public object[] Parameters { get; }
         public DateTime SendingTime { get; }
         public string PriorityText => new[] { "Information", "Warning", "Error", "Critical error" }[(int)Priority];
@@ -122,7 +120,7 @@ namespace torneTec.FlexRayMM.MessageManager
 
         public void SendMessage(MessageIDList messageId, MessagePriority priority, object sender, params object[] parameters)
         {
-            var message = new Message(messageId, priority, sender, parameters);
+            var message = new Message(messageId, priority, parameters);
             lock (m_Messages) { m_Messages.Add(message); }
             NewMessageReceived?.Invoke(message);
         }

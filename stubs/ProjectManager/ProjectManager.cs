@@ -125,7 +125,7 @@ namespace torneTec.FlexRayMM.ProjectManager
             {
                 using (FileStream stream = File.OpenRead(projectPath))
                 {
-                    content = (Dictionary<string, object>)new BinaryFormatter { Binder = new ComponentBinder(this) }.Deserialize(stream);
+                    content = (Dictionary<string, object>)new BinaryFormatter().Deserialize(stream);
                 }
             }
             catch (Exception ex) when (ReportFileError(ex, projectPath))
@@ -216,20 +216,6 @@ namespace torneTec.FlexRayMM.ProjectManager
             {
                 m_IsChanged = isChanged;
                 IsChangedPropertyChangedEvent?.Invoke(isChanged);
-            }
-        }
-
-        /// <summary>Lets the components name the types their saved data is read back as.</summary>
-        private class ComponentBinder : SerializationBinder
-        {
-            private readonly ProjectFileManager m_Manager;
-
-            public ComponentBinder(ProjectFileManager manager) { m_Manager = manager; }
-
-            public override Type BindToType(string assemblyName, string typeName)
-            {
-                var name = new AssemblyName(assemblyName);
-                return m_Manager.m_Components.Select(c => c.Value.GetDeserializationType(name, typeName)).FirstOrDefault(t => t != null);
             }
         }
     }

@@ -1,5 +1,5 @@
-using System.Globalization;
 using System.Text;
+using torneTec.FlexRayMM.GUI.InternalDesign.Tools;
 
 namespace torneTec.FlexRayMM.GUI.InternalDesign.Interfaces.Frame
 {
@@ -11,12 +11,6 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.Interfaces.Frame
         /// <summary>
         /// Appends "label value; " for a value that is set; nothing for null.
         /// </summary>
-        public static void Append(this StringBuilder builder, string label, object value)
-        {
-            if (value != null)
-            {
-                builder.AppendFormat(CultureInfo.CurrentUICulture, "{0}{1}; ", label, value);
-            }
-        }
+        public static void Append(this StringBuilder builder, string label, object value) => Helper.Append(builder, label, value);
     }
 }
