@@ -703,9 +703,10 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign
                 DialogResult res = MessageBox.Show(Strings.AskUserForProjectSavingText,Application.ProductName,MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
                 if (res == DialogResult.Yes)
                 {
+                    // SaveProject blocks in the progress popup until the worker has set the flag; reset
+                    // first, it stays false when the save returns early (dialog cancelled, licence refused).
+                    this.LoadSaveSuccessfull = false;
                     this.SaveProject();
-                    // SaveProject blocks in the progress popup until the worker finishes, so
-                    // LoadSaveSuccessfull already holds the result of this save here.
                     canBeCleared = this.LoadSaveSuccessfull;
                 }
                 else if (res == DialogResult.Cancel)

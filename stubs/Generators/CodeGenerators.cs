@@ -125,7 +125,7 @@ namespace torneTec.FlexRayMM.GeneratorsManager
             public List<FrameInfo> Frames = new List<FrameInfo>();
         }
 
-        /// <summary>The tasks in the order of the configuration; a communication task with the frames of its ports.</summary>
+        /// <summary>The tasks in the order of the configuration; a communication task with each frame of its ports once (a port per signal holds its frame).</summary>
         internal static List<TaskInfo> ReadTasks(IBusDataAccessSupporter bdas)
         {
             var cfg = bdas.FlexRayDataModel.BusCfgData(null).Entities;
@@ -138,9 +138,10 @@ namespace torneTec.FlexRayMM.GeneratorsManager
                 {
                     info.Kind = "Communication";
                     info.ApplicationTask = cfg.CommunicationTask.Relations.IsChildOfBusCfgApplicationTask.Children(task).Select(a => name.GetValue(a)).FirstOrDefault();
+                    var listed = new HashSet<IObjectBase>();
                     foreach (IObjectBase port in cfg.CommunicationTask.Relations.IsParentOfBusCfgAbstractPort.Children(task))
                     {
-                        foreach (IObjectBase frame in cfg.AbstractPort.Relations.IsParentOfBusCfgFrame.Children(port))
+                        foreach (IObjectBase frame in cfg.AbstractPort.Relations.IsParentOfBusCfgFrame.Children(port).Where(listed.Add))
                         {
                             info.Frames.Add(new FrameInfo
                             {
@@ -314,6 +315,7 @@ namespace torneTec.FlexRayMM.GeneratorsManager
             if (!string.IsNullOrEmpty(frameIdFilePath) && !LoadFrameIds(frameIdFilePath, frameIds))
             {
                 Send(MessageIDList.UIMANIF_Error_CodeGenerationAbortedBeingDueToErrors, MessagePriority.Error);
+                return;
             }
             else
             {
@@ -338,6 +340,7 @@ namespace torneTec.FlexRayMM.GeneratorsManager
                 if (incomplete)
                 {
                     Send(MessageIDList.UIMANIF_Error_CodeGenerationAbortedBeingDueToErrors, MessagePriority.Error);
+                    return;
                 }
             }
             Send(MessageIDList.GENMANIF_TaskAnnouncementFinishedCodeGenerationResultSuccessfull, MessagePriority.Information);

@@ -58,7 +58,7 @@ namespace torneTec.FlexRayMM.GeneratorsManager.Interfaces
 
         /// <summary>
         /// Runs every generator; the frame id file (if a path is given) names user-defined frame ids.
-        /// Reports its start, its errors and its end as messages.
+        /// Reports its start, its errors and, when nothing failed, its successful end as messages.
         /// </summary>
         void GenerateCode(string frameIdFilePath);
     }

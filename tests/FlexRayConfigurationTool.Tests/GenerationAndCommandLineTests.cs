@@ -59,6 +59,17 @@ namespace FlexRayConfigurationTool.Tests
                 Assert.Contains(task.Name, text);
                 Assert.Contains("EngineStatus", text);
                 Assert.DoesNotContain("BrakeStatus", text);
+                // EngineStatus is held by a port per signal: one frame with its two signals.
+                Assert.Contains("COM_FRAME_COUNT 1u", text);
+                Assert.Contains("COM_SIGNAL_COUNT 2u", text);
+
+                // A generation that aborts (its folder cannot be made below a file) reports the abort and no success.
+                Func<string, int> count = id => messages.AllMessages.Count(m => m.MessageText.StartsWith(id));
+                int successes = count("GENMANIF_TaskAnnouncementFinished");
+                container.GeneratorsManager.AbsoluteGenerationPath = Path.Combine(Directory.GetFiles(folder)[0], "Code");
+                generators.Generate();
+                Assert.Equal(successes, count("GENMANIF_TaskAnnouncementFinished"));
+                Assert.Equal(1, count("UIMANIF_Error_CodeGenerationAborted"));
                 Directory.Delete(folder, true);
             }
             });

@@ -132,6 +132,14 @@ namespace FlexRayConfigurationTool.Tests
                         // An edit in the property grid marks the project changed; Save writes it under its name.
                         MainFormFixture.Get<DataManagerTreeNodeTransformer>(form, "dataTransformer").OnParameterChanged();
                         Assert.StartsWith("Unnamed* - ", form.Text);
+                        // Exit, Yes to saving: a save that returns early (the licence refuses it here, as Cancel in
+                        // Save As would) keeps the window open, though the Save As above succeeded.
+                        var timer = new Timer { Interval = 200, Enabled = true };
+                        timer.Tick += (s, e) => Application.OpenForms.Cast<Form>().Last().DialogResult = DialogResult.Yes;
+                        var asked = new FormClosingEventArgs(CloseReason.UserClosing, false);
+                        MainFormFixture.Call(form, "GUIMainForm_FormClosing", form, asked);
+                        timer.Dispose();
+                        Assert.True(asked.Cancel);
                         File.Delete(project);
                         Assert.True(MainFormFixture.RunWorker(form, WorkerThreadType.Save));
                         Assert.True(File.Exists(project));
