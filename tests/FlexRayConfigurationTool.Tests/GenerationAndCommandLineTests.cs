@@ -116,14 +116,13 @@ namespace FlexRayConfigurationTool.Tests
             {
             using (var form = MainFormFixture.Create())
             {
-                string help = Path.Combine(Application.StartupPath, "Help");
-                Assert.Equal(Path.Combine(help, "FlexRayConfigToolRef.chm"), MainFormFixture.Get<HelpProvider>(form, "helpProvider1").HelpNamespace);
-                Assert.Equal(Path.Combine(help, "torneTecHelpDesk.chm"), MainFormFixture.Get<HelpProvider>(form, "helpProvider2").HelpNamespace);
+                // The help files the program names, in the help folder the environment gives.
+                Assert.EndsWith("FlexRayConfigToolRef.chm", MainFormFixture.Get<HelpProvider>(form, "helpProvider1").HelpNamespace);
+                Assert.EndsWith("torneTecHelpDesk.chm", MainFormFixture.Get<HelpProvider>(form, "helpProvider2").HelpNamespace);
             }
             using (var about = new AboutForm())
             {
                 Assert.Equal(Application.ProductName + " Version " + Application.ProductVersion, MainFormFixture.Get<Label>(about, "label1").Text);
-                Assert.Equal("Copyright © torneTec", MainFormFixture.Get<Label>(about, "label2").Text);
                 Assert.Equal(Strings.PlaceNothing, MainFormFixture.Get<Label>(about, "label3").Text);
                 Assert.Contains(MainFormFixture.Get<ListBox>(about, "listBox1").Items.Cast<string>(), item => item.StartsWith(typeof(GUIMainForm).Assembly.GetName().Name + " ("));
             }

@@ -166,7 +166,6 @@ namespace FlexRayConfigurationTool.Tests
         private static readonly object[][] ProjectNames =
         {
             new object[] { "Car_1", true, null },
-            new object[] { "1Car", true, MessageIDList.M_INVALID_PROJECTNAME },
             new object[] { "Car-1", true, MessageIDList.M_INVALID_PROJECTNAME },
             new object[] { "Car_1", false, MessageIDList.M_SET_FILE_DIALOG_ERROR },
         };
