@@ -26,7 +26,8 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign
             m_FilterManager = filterManager;
             rootElementHandler = null;
             m_AllECUsItem = CreateAllECUsItem();
-
+            // The drop-down is made here, on the UI thread, and not on the import worker by the first entry.
+            _ = m_Button.DropDown;
         }
 
         public IFilterTreeNode RootElementHandler
@@ -70,7 +71,11 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign
                     AddToolStripItem(m_AllECUsItem);
                 }
                 
-                AddToolStripItem(CreateECUToolStripItem(eh.Name, new BranchDataTreeViewFilter(eh)));
+                ToolStripMenuItem item = CreateECUToolStripItem(eh.Name, new BranchDataTreeViewFilter(eh));
+                AddToolStripItem(item);
+                // A matrix update keeps the handler of a renamed unit, so its entry and key follow the name.
+                MethodInvoker rename = delegate { item.Text = eh.Name; item.Name = string.Format("ECU_{0}", eh.Name); };
+                eh.ContentChanged += delegate { if (m_Button.Owner.InvokeRequired) m_Button.Owner.Invoke(rename); else rename(); };
             }
             else
             {

@@ -26,12 +26,18 @@ namespace torneTec.FlexRayMM.FlexRayConfigurationUpdateManager
         public bool UpdateConfiguration(string kMatrixFileName)
         {
             object configuration = ConfigurationManager.Snapshot(m_Manager.BusCfg, m_Manager.KMatrix);
-            bool imported = m_Manager.GetKMatrixHandler().ImportKMatrixFile(kMatrixFileName, null);
+            IKMatrixHandler handler = m_Manager.GetKMatrixHandler();
+            if (!handler.ImportKMatrixFile(kMatrixFileName, null))
+            {
+                // A file that cannot be read leaves matrix and configuration as they were; the file name goes back to the matrix's file.
+                handler.KMatrixFileName = handler.ImportedKMatrixFilePathName;
+                return false;
+            }
             ConfigurationManager.Restore(m_Manager.BusCfg, m_Manager.KMatrix, configuration);
             m_Manager.RefreshAfterECUNetworkRead();
             m_Manager.IsChanged = true;
             FlexRayConfigurationUpdated?.Invoke(this, EventArgs.Empty);
-            return imported;
+            return true;
         }
     }
 }

@@ -187,7 +187,13 @@ namespace FlexRayConfigurationTool.Tests
                     Assert.True(MainFormFixture.Import(form));
                     CreateSystemFor(form, "Engine");
                     string changed = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xml");
-                    File.WriteAllText(changed, File.ReadAllText(MainFormFixture.DataFile("Sample.xml")).Replace(">VehicleSpeed<", ">VehicleVelocity<"));
+                    File.WriteAllText(changed, "<AUTOSAR/>");
+                    Assert.True((bool)MainFormFixture.Call(form, "GetFixbexPath", changed, true));
+                    Assert.False(MainFormFixture.RunWorker(form, WorkerThreadType.FibexUpdate));
+                    Assert.StartsWith("GUIMANIF_Error_FileCorruptedOrWrongFormat", Messages(form).Last());
+                    Assert.Equal(MainFormFixture.DataFile("Sample.xml"), form.ProjectComponentsContainer.FIBEXComponent.KMatrixFileName);
+                    Assert.True(MainFormFixture.Get<ToolStripButton>(form, "saveToolStripButton").Enabled);
+                    File.WriteAllText(changed, File.ReadAllText(MainFormFixture.DataFile("Sample.xml")).Replace(">VehicleSpeed<", ">VehicleVelocity<").Replace(">Brake<", ">BrakeFront<"));
 
                     Assert.True((bool)MainFormFixture.Call(form, "GetFixbexPath", changed, true));
                     Assert.True(MainFormFixture.RunWorker(form, WorkerThreadType.FibexUpdate));
@@ -195,8 +201,14 @@ namespace FlexRayConfigurationTool.Tests
                     List<string> paths = Paths(Tree(FibexView(form)));
                     Assert.Contains(@"FR_Cluster\Engine\CC_Engine\Channel_B\GatewayInfo\VehicleVelocity", paths);
                     Assert.DoesNotContain(paths, p => p.EndsWith("VehicleSpeed"));
-                    Assert.Equal(new[] { "Brake", "Gateway" }, Tree(SimulationView(form)).Nodes.Cast<TreeNode>().Select(n => n.Text));
+                    Assert.Equal(new[] { "BrakeFront", "Gateway" }, Tree(SimulationView(form)).Nodes.Cast<TreeNode>().Select(n => n.Text));
                     Assert.Contains(@"Gateway\Channel_B\GatewayInfo", Paths(Tree(SimulationView(form))));
+                    Func<Control, ToolStripItemCollection> ecus = v => MainFormFixture.Get<ToolStripSplitButton>(v, "ECUFilterToolStripSplitButton").DropDownItems;
+                    Assert.Equal("All ECUs|BrakeFront|Engine|Gateway", string.Join("|", ecus(FibexView(form)).Cast<ToolStripItem>().Select(i => i.Text)));
+                    Assert.Equal("All ECUs|BrakeFront|Gateway", string.Join("|", ecus(SimulationView(form)).Cast<ToolStripItem>().Select(i => i.Text)));
+                    ecus(FibexView(form))["ECU_BrakeFront"].PerformClick();
+                    Assert.Equal(new[] { "BrakeFront" }, Tree(FibexView(form)).Nodes.Cast<TreeNode>().Select(n => n.Text));
+                    Assert.True(MainFormFixture.RunWorker(form, WorkerThreadType.Clear));
                 }
             });
         }

@@ -101,7 +101,7 @@ namespace torneTec.FlexRayMM.FlexRayConfigurationManager
             return true;
         }
 
-        /// <summary>Reads the file into the K-matrix alone (project load, matrix update); on failure the K-matrix is empty.</summary>
+        /// <summary>Reads the file into the K-matrix alone (project load, matrix update).</summary>
         public bool ReadKMatrixFile(string fileName)
         {
             if (!Read(fileName))
@@ -112,14 +112,17 @@ namespace torneTec.FlexRayMM.FlexRayConfigurationManager
             return true;
         }
 
-        /// <summary>Reads the file into the K-matrix, validating it first when schema validation is on.</summary>
+        /// <summary>
+        /// Reads the file into the K-matrix, validating it first when schema validation is on; a file that fails
+        /// before the reading starts (not valid, no FIBEX) leaves the K-matrix as it was, one that fails while being read empties it.
+        /// </summary>
         private bool Read(string fileName)
         {
+            bool reading = false;
             try
             {
                 if (m_Manager != null && m_Manager.SchemaValidation && !Validate(fileName))
                 {
-                    ClearDataStructure();
                     return false;
                 }
                 XDocument doc = XDocument.Load(fileName);
@@ -127,6 +130,7 @@ namespace torneTec.FlexRayMM.FlexRayConfigurationManager
                 {
                     throw new XmlException("The root element is " + doc.Root.Name.LocalName + ", not FIBEX.");
                 }
+                reading = true;
                 FibexReader.Read(doc, fileName, m_KMatrix.Store);
                 KMatrixFileName = fileName;
                 return true;
@@ -139,7 +143,10 @@ namespace torneTec.FlexRayMM.FlexRayConfigurationManager
             {
                 m_SendMessage?.Invoke(MessageIDList.GUIMANIF_Error_FileCorruptedOrWrongFormat, MessagePriority.Error, this, fileName, ex.Message);
             }
-            ClearDataStructure();
+            if (reading)
+            {
+                ClearDataStructure();
+            }
             return false;
         }
 
