@@ -549,8 +549,9 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.Controls
             }
 
             // This runs after both success and failure, so listeners always learn the current
-            // state.
+            // state; the grid then shows the changed values (a task's WCET).
             CheckCodeGenerationPossible();
+            PropertyGrid.RefreshPropertyView();
         }
 
         /// <summary>
@@ -667,7 +668,8 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.Controls
         {
             (ParentForm as IProgressProvider).PrepareGUI(true);
             (ParentForm as IProgressProvider).ProgressPopup.Close();
-            PropertyGrid.RefreshPropertyView();
+            // The grid takes the selection anew: an overridden task it showed is gone.
+            TreeNodeExpansionHelper.SetPropertyGridElements(PropertyGrid, multiSelectionTreeView, dataTransformer);
         }
 
         private void worker_DoWork(object sender, DoWorkEventArgs e)

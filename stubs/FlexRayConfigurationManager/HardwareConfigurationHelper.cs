@@ -190,7 +190,7 @@ namespace torneTec.FlexRayMM.FlexRayConfigurationManager
 
         /// <summary>
         /// The node's controllers; each HIL port goes to the controller its CC membership names (the RX pool to the
-        /// one with most free buffers) and each of its frames gets a buffer there.
+        /// one with most free buffers) and each of its frames gets a buffer there, one per frame and controller.
         /// </summary>
         public void GetHILControllersAndBuffers(IList<IObjectBase> controllers, IList<IObjectBase> buffers)
         {
@@ -216,7 +216,7 @@ namespace torneTec.FlexRayMM.FlexRayConfigurationManager
                     continue;
                 }
                 DataStore.Link(ctrl, port);
-                foreach (DataObject frame in port.Linked("IsParentOfBusCfgFrame").ToList())
+                foreach (DataObject frame in port.Linked("IsParentOfBusCfgFrame").Except(ctrl.Linked("IsParentOfBusCfgCCBuffer").SelectMany(b => ((DataObject)b).Linked("FrameRef"))).ToList())
                 {
                     DataObject buffer = m_BusCfg.Create("CCBuffer", shortName: frame.ShortName);
                     DataStore.Link(ctrl, buffer);

@@ -105,6 +105,9 @@ namespace FlexRayConfigurationTool.Tests
                     DataManagerTreeNodeTransformer transformer = ImportAndSimulate(form, "Engine");
                     TaskViewWindow taskView = MainFormFixture.Get<TaskViewWindow>(form, "taskViewWindow1");
                     MainFormFixture.Call(taskView, "CreateStaticComTaskMenuItem_Click", null, EventArgs.Empty);
+                    Select(taskView, taskView.TaskTreeView, transformer.TaskRootElement.Children.Last());
+                    PropertyGridWindow grid = MainFormFixture.Get<PropertyGridWindow>(form, "propertyGridWindow1");
+                    object removed = grid.SelectedObjects.Single();
                     // The fixture's import closes the never shown progress popup, which disposes it; the worker reports into a new one.
                     typeof(GUIMainForm).GetProperty("ProgressPopup").SetValue(form, new ProgressPopup());
                     string[] automatic = { "ComDynA_BC0_CR1", "ComStatic_BC0_CR1", "ComStatic_BC0_CR2", "ComStatic_BC1_CR4" };
@@ -114,6 +117,9 @@ namespace FlexRayConfigurationTool.Tests
                     Assert.Equal(new[] { "ComStatic1", "Synchronization" }.Concat(automatic).OrderBy(n => n, StringComparer.Ordinal), transformer.TaskRootElement.Children.Select(Name).OrderBy(n => n, StringComparer.Ordinal));
                     MainFormFixture.Call(taskView, "worker_DoWork", null, new DoWorkEventArgs(TaskWorkerType.Create | TaskWorkerType.Clean));
                     Assert.Equal(new[] { "Synchronization" }.Concat(automatic).OrderBy(n => n, StringComparer.Ordinal), transformer.TaskRootElement.Children.Select(Name).OrderBy(n => n, StringComparer.Ordinal));
+                    // Once the work is done the grid no longer shows the task the override removed.
+                    MainFormFixture.Call(taskView, "worker_RunWorkerCompleted", null, null);
+                    Assert.DoesNotContain(removed, grid.SelectedObjects);
                     Assert.All(transformer.TaskRootElement.Children.Skip(1), t => Assert.NotEmpty(t.Children));
                 }
             });
@@ -204,6 +210,18 @@ namespace FlexRayConfigurationTool.Tests
                     Assert.True((bool)TypeDescriptor.GetProperties(frame)["RawDataAccess"].GetValue(frame));
                     Assert.True(configuration.IsChanged);
 
+                    // A signal's setting stays its own when the signals of its frame are clicked.
+                    IFilterTreeNode brakeStatus = Child(transformer.SimulationRootElement.Children.Single().Children.First(), "BrakeStatus");
+                    Func<string, PropertyDescriptor> readStatus = signal =>
+                    {
+                        Select(view, view.ConfigurationTreeView, Child(brakeStatus, signal));
+                        return TypeDescriptor.GetProperties(grid.SelectedObjects.Single())["GenerateReadStatusPort"];
+                    };
+                    readStatus("BrakeActive").SetValue(grid.SelectedObjects.Single(), true);
+                    readStatus("BrakePressure");
+                    readStatus("BrakeActive");
+                    Assert.False((bool)readStatus("BrakePressure").GetValue(grid.SelectedObjects.Single()));
+
                     // A task: its name (checked) and its timing (through the timing editor, checked).
                     MainFormFixture.Call(taskView, "CreateStaticComTaskMenuItem_Click", null, EventArgs.Empty);
                     IFilterTreeNode task = transformer.TaskRootElement.Children.Last();
@@ -231,24 +249,30 @@ namespace FlexRayConfigurationTool.Tests
                     // The offset beyond the cluster cycle was refused; the second edit went through.
                     Assert.Equal("BC:1; CR:2; OFF:100", timing.GetValue(provider).ToString());
                     Assert.True(configuration.IsChanged);
+
+                    // GatewayInfo (base cycle 1 of 4) in the task doesn't fit base cycle 0: that timing is refused.
+                    transformer.AssignElementHandlersToTask(transformer.SimulationRootElement.Children.Cast<IHILElementHandler>(), (TaskHandler)task);
+                    Assert.NotEmpty(task.Children);
+                    timing.SetValue(provider, editor.EditValue(null, new TimingDropDown { Offset = 100, BaseCycle = 0 }, timing.GetValue(provider)));
+                    Assert.Equal("BC:1; CR:2; OFF:100", timing.GetValue(provider).ToString());
                 }
             });
         }
 
         /// <summary>
-        /// The drop-down service of the property grid: sets the timing editor's fields (repetition 2, base cycle 1
+        /// The drop-down service of the property grid: sets the timing editor's fields (repetition 2, the base cycle
         /// and the offset) and leaves it, as a user does.
         /// </summary>
         private class TimingDropDown : IServiceProvider, IWindowsFormsEditorService
         {
-            public int Offset;
+            public int Offset, BaseCycle = 1;
 
             public object GetService(Type serviceType) => this;
 
             public void DropDownControl(Control control)
             {
                 MainFormFixture.Get<NumericUpDown>(control, "numericUpDown2").Value = 2;
-                MainFormFixture.Get<NumericUpDown>(control, "numericUpDown1").Value = 1;
+                MainFormFixture.Get<NumericUpDown>(control, "numericUpDown1").Value = BaseCycle;
                 MainFormFixture.Get<NumericUpDown>(control, "numericUpDown3").Value = Offset;
                 MainFormFixture.Call(control, "TaskParameterEditorControl_Leave", null, EventArgs.Empty);
             }

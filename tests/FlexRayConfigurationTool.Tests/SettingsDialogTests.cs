@@ -350,7 +350,7 @@ namespace FlexRayConfigurationTool.Tests
                         transformer.AssignElementHandlersToConfiguration(transformer.FIBEXRootElement.Children, EConfigurationMode.Simulation);
                         Click(overview, "button1_Click");
                         int required = int.Parse(MainFormFixture.Get<Label>(overview, "RequiredBCValueLabel").Text);
-                        Assert.True(required > 0);
+                        Assert.Equal(5, required); // one buffer per frame, not per signal
                         Assert.Equal(required, list.Items.Cast<ListViewItem>().Sum(i => int.Parse(i.SubItems[3].Text)));
                         Assert.Equal(2, list.Items.Count);
                     }

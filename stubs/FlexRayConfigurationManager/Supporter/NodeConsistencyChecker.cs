@@ -66,8 +66,9 @@ namespace torneTec.FlexRayMM.FlexRayConfigurationManager.Supporter
         }
 
         /// <summary>
-        /// Base cycle below the repetition, repetition a power of two up to 64, and the task (from each
-        /// of its offsets) done within the cluster's cycle.
+        /// Base cycle below the repetition, repetition a power of two up to 64, every element already in
+        /// the task (or its entry and exit codes) still fitting it, and the task (from each of its offsets)
+        /// done within the cluster's cycle.
         /// </summary>
         public bool IsTaskTimingValid(string taskId)
         {
@@ -75,6 +76,8 @@ namespace torneTec.FlexRayMM.FlexRayConfigurationManager.Supporter
             if (task == null) return false;
             int baseCycle = task.Get<int>("BaseCycle"), repetition = task.Get<int>("CycleRepetition");
             if (repetition < 1 || repetition > 64 || (repetition & (repetition - 1)) != 0 || baseCycle < 0 || baseCycle >= repetition) return false;
+            if (!L(task, "IsParentOfBusCfgCommunicationTask").Concat(new[] { task }).SelectMany(t => L(t, "IsParentOfBusCfgAbstractPort"))
+                .All(p => FitsTask(L1(p, "IsParentOfBusCfgFrame"), task, p))) return false;
             double cycle = K.OfKind("Cluster").FirstOrDefault()?.Get<double>("GdCycle") ?? 0;
             IEnumerable<uint> offsets = new[] { task.Get<uint>("Offset") }.Concat(task.Get("OffsetsVector") as IEnumerable<uint> ?? new uint[0]);
             return cycle <= 0 || offsets.All(o => o + task.Get<uint>("WCET") <= cycle);
