@@ -39,17 +39,29 @@ namespace torneTec.FlexRayMM.FlexRayConfigurationManager
             new[] { "frame-id-file-path", "FrameIdFilePath", "IsFrameIdFilePathRelativeIfPossible" },
         };
 
+        private readonly ParameterAccess m_ParameterAccess;
+
+        public CRCHelper(ParameterAccess parameterAccess)
+        {
+            m_ParameterAccess = parameterAccess;
+        }
+
         public IObjectBase CreateAlgorithmDefinition(string id, string name, int index, IObjectBase crcSettings, bool isUsed)
         {
             DataObject algorithm = ((DataObject)crcSettings).Store.Create("CrcAlgorithm", id, name);
-            algorithm.Set("Name", name);
-            algorithm.Set("Index", index);
-            algorithm.Set("IsUsed", isUsed);
+            m_ParameterAccess.SetParameter(algorithm, new DataAccessor<string>("Name"), name);
+            m_ParameterAccess.SetParameter(algorithm, new DataAccessor<int>("Index"), index);
+            m_ParameterAccess.SetParameter(algorithm, new DataAccessor<bool>("IsUsed"), isUsed);
             DataStore.Link(crcSettings, algorithm);
             return algorithm;
         }
 
-        public void DeleteCrcAlgorithmDefinition(IObjectBase algorithm) => ((DataObject)algorithm).Store?.Remove(algorithm);
+        /// <summary>Clears the name through the parameter access first, which marks the removal as a change.</summary>
+        public void DeleteCrcAlgorithmDefinition(IObjectBase algorithm)
+        {
+            m_ParameterAccess.SetParameter(algorithm, new DataAccessor<string>("Name"), null);
+            ((DataObject)algorithm).Store?.Remove(algorithm);
+        }
 
         public void Write(Stream stream, IObjectBase crcSettings, IParameterAccess parameterAccess)
         {

@@ -20,7 +20,7 @@ namespace torneTec.FlexRayMM.FlexRayConfigurationManager
     {
         private readonly ParameterAccess m_ParameterAccess = new ParameterAccess();
         private readonly PathHelper m_PathHelper = new PathHelper();
-        private readonly CRCHelper m_CRCHelper = new CRCHelper();
+        private readonly CRCHelper m_CRCHelper;
         private readonly HardwareConfigurationHelper m_Hardware;
         private readonly CCMembershipHandler m_Memberships;
         private readonly KMatrixHandler m_KMatrixHandler;
@@ -32,10 +32,11 @@ namespace torneTec.FlexRayMM.FlexRayConfigurationManager
             var kMatrixData = bdas.FlexRayDataModel.KMatrixData(null);
             BusCfg = bdas.FlexRayDataModel.BusCfgData(null).Store;
             KMatrix = kMatrixData.Store;
-            m_Hardware = new HardwareConfigurationHelper(BusCfg, KMatrix, sendMessage);
+            m_Hardware = new HardwareConfigurationHelper(BusCfg, KMatrix, sendMessage, m_ParameterAccess);
+            m_CRCHelper = new CRCHelper(m_ParameterAccess);
             m_Memberships = new CCMembershipHandler(BusCfg, KMatrix);
             m_KMatrixHandler = new KMatrixHandler(this, kMatrixData, sendMessage);
-            m_Supporter = new Supporter.NodeConfigurationSupporter(KMatrix, BusCfg);
+            m_Supporter = new Supporter.NodeConfigurationSupporter(KMatrix, BusCfg, m_ParameterAccess);
             m_ParameterAccess.Changed += () => IsChanged = true;
             CreateDefaultConfiguration();
         }
@@ -99,6 +100,9 @@ namespace torneTec.FlexRayMM.FlexRayConfigurationManager
             if (settings == null)
             {
                 settings = BusCfg.Create("ProjectSettings", shortName: "ProjectSettings");
+                // The margins as an unset margin reads, so that the hardware tab showing them changes nothing.
+                settings.Set("RXSlotSafetyMarginFactor", HardwareConfigurationHelper.DefaultSlotSafetyMarginFactor);
+                settings.Set("TXSlotSafetyMarginFactor", HardwareConfigurationHelper.DefaultSlotSafetyMarginFactor);
                 DataStore.Link(root, settings);
             }
             if (!settings.Linked("IsParentOfBusCfgCrcSettings").Any())
@@ -107,6 +111,11 @@ namespace torneTec.FlexRayMM.FlexRayConfigurationManager
                 foreach (string flag in new[] { "IsCrcHeaderFilePathRelativeIfPossible", "IsIncludePathRelativeIfPossible", "IsFrameIdFilePathRelativeIfPossible" })
                 {
                     crc.Set(flag, true);
+                }
+                // An unset path reads as the empty text the CRC tab shows for it, so an OK without change changes nothing.
+                foreach (string path in new[] { "CrcHeaderFilePath", "IncludePath", "FrameIdFilePath" })
+                {
+                    crc.Set(path, string.Empty);
                 }
                 DataStore.Link(settings, crc);
             }

@@ -50,12 +50,14 @@ namespace torneTec.FlexRayMM.FlexRayConfigurationManager
         private readonly DataStore m_BusCfg;
         private readonly DataStore m_KMatrix;
         private readonly SendMessage m_SendMessage;
+        private readonly ParameterAccess m_ParameterAccess;
 
-        public HardwareConfigurationHelper(DataStore busCfg, DataStore kMatrix, SendMessage sendMessage)
+        public HardwareConfigurationHelper(DataStore busCfg, DataStore kMatrix, SendMessage sendMessage, ParameterAccess parameterAccess)
         {
             m_BusCfg = busCfg;
             m_KMatrix = kMatrix;
             m_SendMessage = sendMessage;
+            m_ParameterAccess = parameterAccess;
         }
 
         public event EventHandler HardwareConfigurationChangedEvent;
@@ -236,7 +238,7 @@ namespace torneTec.FlexRayMM.FlexRayConfigurationManager
             {
                 throw new ArgumentOutOfRangeException(name, value, "The slot safety margin must lie between 0 and the number of static slots.");
             }
-            Settings?.Set(name, value);
+            m_ParameterAccess.SetParameter(Settings, new DataAccessor<double>(name), value);
         }
 
         /// <summary>Sets a fitting hardware: stores it, makes the node's controllers; a TaskIdle fit drops the node's tasks.</summary>
@@ -252,9 +254,9 @@ namespace torneTec.FlexRayMM.FlexRayConfigurationManager
             {
                 m_BusCfg.OfKind("ApplicationTask").Concat(m_BusCfg.OfKind("CommunicationTask")).ToList().ForEach(t => m_BusCfg.Remove(t));
             }
-            settings.Set("ProcessorBoardType", processorBoardType);
-            settings.Set("IOBoardType", ioBoardType);
-            settings.Set("ControllerModule", controllerModule);
+            m_ParameterAccess.SetParameter(settings, new DataAccessor<string>("ProcessorBoardType"), processorBoardType);
+            m_ParameterAccess.SetParameter(settings, new DataAccessor<string>("IOBoardType"), ioBoardType);
+            m_ParameterAccess.SetParameter(settings, new DataAccessor<string>("ControllerModule"), controllerModule);
             DataObject node = Node;
             if (node != null)
             {

@@ -276,6 +276,35 @@ namespace FlexRayConfigurationTool.Tests
             });
         }
 
+        [Fact]
+        public void ProjectSavedWithARelativeMatrixPathOpensTheMatrixBesideItInAnotherFolder()
+        {
+            MainFormFixture.Run(() =>
+            {
+                string[] folders = { Path.Combine(Path.GetTempPath(), "RelativeA"), Path.Combine(Path.GetTempPath(), "RelativeB") };
+                try
+                {
+                    using (GUIMainForm form = MainFormFixture.Create())
+                    {
+                        Array.ForEach(folders, f => File.Copy(MainFormFixture.DataFile("Sample.xml"), Path.Combine(Directory.CreateDirectory(f).FullName, "Matrix.xml"), true));
+                        Assert.True(MainFormFixture.Import(form, Path.Combine(folders[0], "Matrix.xml")));
+                        // What OK on the General tab stores for "Save relative FIBEX path".
+                        GlobalAccessor.ParameterAccess.SetParameter<bool?>(GlobalAccessor.ProjectSettings, GlobalAccessor.BDASHelper.BusCfgProjectSettings.Data.SaveRelativeCommunicationClusterPath, true);
+                        Assert.True(SaveAs(form, Path.Combine(folders[0], "P.prj")));
+                        File.Copy(Path.Combine(folders[0], "P.prj"), Path.Combine(folders[1], "P.prj"));
+
+                        Assert.True(Open(form, Path.Combine(folders[1], "P.prj")));
+                        Assert.Equal(Path.Combine(folders[1], "Matrix.xml"), form.ProjectComponentsContainer.FIBEXComponent.ImportedKMatrixFilePathName);
+                    }
+                }
+                finally
+                {
+                    Array.ForEach(folders, f => Directory.Delete(f, true));
+                    Forget(folders.SelectMany(f => new[] { Path.Combine(f, "P.prj"), Path.Combine(f, "Matrix.xml") }).ToArray());
+                }
+            });
+        }
+
         /// <summary>
         /// Takes the test's files out of the stored recent lists.
         /// </summary>

@@ -107,6 +107,36 @@ namespace FlexRayConfigurationTool.Tests
         }
 
         [Fact]
+        public void OkMarksTheProjectChangedOnlyAfterAChangeOnTheHardwareGeneralOrCrcTab()
+        {
+            MainFormFixture.Run(() =>
+            {
+                using (GUIMainForm form = ImportedForm())
+                {
+                    Action<ProjectSettingsDialog>[] changes =
+                    {
+                        d => { },
+                        d => MainFormFixture.Get<ListBox>(d.hardware_panel, "listBox1").SelectedItem = "PB200",
+                        d => MainFormFixture.Get<NumericUpDown>(d.hardware_panel, "rxMarginNumericUpDown").Value = 2m,
+                        d => MainFormFixture.Get<GenerelProperties>(d.generelPanel, "properties").AutomaticComDeliverTaskOffsetShift = 3,
+                        d => { Click(d.crc_panel, "addButton_Click"); MainFormFixture.Get<TextBox>(d.crc_panel, "headerPathTextBox").Text = "user_crc.c"; },
+                        d => Click(d.crc_panel, "addButton_Click"),
+                        d => { MainFormFixture.Get<ListView>(Tab(d, 2, d.crc_panel), "algorithmListView").Items[0].Selected = true; Click(d.crc_panel, "removeButton_Click"); },
+                    };
+                    for (int i = 0; i < changes.Length; i++)
+                    {
+                        // As after saving: the title has no "*".
+                        MainFormFixture.Call(form.ProjectManager, "SetUnchanged");
+                        ProjectSettingsDialog dialog = OpenSettings(form);
+                        changes[i](dialog);
+                        Click(dialog, "b_Ok_Click");
+                        Assert.Equal(i > 0, form.Text.Contains("*"));
+                    }
+                }
+            });
+        }
+
+        [Fact]
         public void HardwareTabChecksTheBoardsKeepsTheMarginsAndStoresOnOk()
         {
             MainFormFixture.Run(() =>
@@ -217,6 +247,9 @@ namespace FlexRayConfigurationTool.Tests
                     Click(crc, "addButton_Click");
                     MainFormFixture.Get<TextBox>(crc, "headerPathTextBox").Text = ".\\user_crc.c";
                     MainFormFixture.Get<TextBox>(crc, "includePathTextBox").Text = "/usr/include/crc";
+                    bool converted;
+                    MainFormFixture.Get<TextBox>(crc, "frameIdPathTextBox").Text = GlobalAccessor.FlexRayConfigurationManager.GetPathHelper().TransformPath(
+                        MainFormFixture.DataFile("Sample.xml"), form.ProjectComponentsContainer.GeneratorsManager.AbsoluteGenerationPath, true, out converted);
                     // b_Export_Click after its save dialog:
                     using (FileStream stream = new FileStream(file, FileMode.Create, FileAccess.Write))
                     {
@@ -227,6 +260,7 @@ namespace FlexRayConfigurationTool.Tests
                     crc = OpenSettings(form).crc_panel;
                     MainFormFixture.Get<ListView>(crc, "algorithmListView").Items.Clear();
                     MainFormFixture.Get<TextBox>(crc, "headerPathTextBox").Text = "";
+                    MainFormFixture.Get<CheckBox>(crc, "frameIdPathCheckBox").Checked = false;
                     Assert.Throws<XmlSchemaValidationException>(() => crc.ImportCRCFile(MainFormFixture.DataFile("Sample.xml")));
                     Assert.Empty(Algorithms(crc));
                     crc.ImportCRCFile(file);
@@ -234,6 +268,8 @@ namespace FlexRayConfigurationTool.Tests
                     Assert.Equal(".\\user_crc.c", MainFormFixture.Get<TextBox>(crc, "headerPathTextBox").Text);
                     Assert.Equal("/usr/include/crc", MainFormFixture.Get<TextBox>(crc, "includePathTextBox").Text);
                     Assert.True(MainFormFixture.Get<CheckBox>(crc, "headerPathCheckBox").Checked);
+                    // The imported frame ID path is valid with its imported relative box: OK stays on.
+                    Assert.True(MainFormFixture.Get<Button>(crc.ParentForm, "b_Ok").Enabled);
                 }
             });
         }
@@ -277,6 +313,14 @@ namespace FlexRayConfigurationTool.Tests
                     Assert.False(File.Exists(Path.Combine(file, "again.c")));
                     Assert.Contains("ERR_GENERATION_CANCELED", Messages(form));
                     Directory.Delete(folder, true);
+
+                    // A frame uses algorithm 1: the tab shows it used and does not let it be removed.
+                    Click(crc.ParentForm, "b_Ok_Click");
+                    ProjectSettingsDialog dialog = OpenSettings(form);
+                    ListView list = MainFormFixture.Get<ListView>(Tab(dialog, 2, dialog.crc_panel), "algorithmListView");
+                    Assert.Equal(new[] { "False", "True" }, list.Items.Cast<ListViewItem>().Select(i => i.SubItems[2].Text));
+                    list.Items[1].Selected = true;
+                    Assert.False(MainFormFixture.Get<Button>(dialog.crc_panel, "removeButton").Enabled);
                 }
             });
         }
@@ -303,19 +347,27 @@ namespace FlexRayConfigurationTool.Tests
                     settings.IntegrityCheck = !settings.IntegrityCheck;
                     Assert.NotEqual(settings.IntegrityCheck, generators.GetGenerator("ComCodeGenerator").GetGeneratorSettings().GetParameter("IntegrityCheck").Value);
 
-                    // The grid sets the generation path and reports the change with the old value.
+                    // A new generation path typed into the grid: the relative CRC paths keep their files.
+                    TextBox frameIds = MainFormFixture.Get<TextBox>(dialog.crc_panel, "frameIdPathTextBox");
+                    bool converted;
+                    frameIds.Text = GlobalAccessor.FlexRayConfigurationManager.GetPathHelper().TransformPath(MainFormFixture.DataFile("Sample.xml"), oldPath, true, out converted);
                     tree.SelectedNode = tree.Nodes[0];
                     GlobalGeneratorParameterProviderStore global = (GlobalGeneratorParameterProviderStore)grid.SelectedObject;
                     Assert.Throws<WarningException>(() => global.AbsolutePath = "relative/out");
-                    global.AbsolutePath = newPath;
                     GridItem pathItem = grid.SelectedGridItem;
                     while (pathItem.Parent != null)
                     {
                         pathItem = pathItem.Parent;
                     }
-                    pathItem = pathItem.GridItems.Cast<GridItem>().SelectMany(c => c.GridItems.Cast<GridItem>()).Single(g => g.PropertyDescriptor != null && g.PropertyDescriptor.Name == "AbsolutePath");
-                    MainFormFixture.Call(dialog.generators_panel, "propertyGrid_PropertyValueChanged", grid, new PropertyValueChangedEventArgs(pathItem, oldPath));
+                    grid.SelectedGridItem = pathItem.GridItems.Cast<GridItem>().SelectMany(c => c.GridItems.Cast<GridItem>()).Single(g => g.PropertyDescriptor != null && g.PropertyDescriptor.Name == "AbsolutePath");
+                    // Mono's grid: the value's text box in the grid's view, typed into and left with Enter.
+                    TextBox typed = MainFormFixture.Get<TextBox>(MainFormFixture.Get<Control>(MainFormFixture.Get<Control>(grid, "property_grid_view"), "grid_textbox"), "textbox");
+                    typed.Text = newPath;
+                    MainFormFixture.Call(typed, "ProcessDialogKey", Keys.Return);
+                    Assert.Equal(newPath, global.AbsolutePath);
                     Assert.Equal(Path.Combine(oldPath, "crc", "user_crc.c"), header.Text);
+                    Assert.Equal(MainFormFixture.DataFile("Sample.xml"), frameIds.Text);
+                    Assert.True(MainFormFixture.Get<Button>(dialog, "b_Ok").Enabled);
 
                     Click(dialog, "b_Ok_Click");
                     Assert.Equal(newPath, generators.AbsoluteGenerationPath);

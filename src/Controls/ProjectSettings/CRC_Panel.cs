@@ -231,6 +231,14 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.Controls.ProjectSettings
             return result;
         }
 
+        /// <summary>
+        /// An algorithm is used when a frame names its index as RX or TX CRC algorithm.
+        /// </summary>
+        private bool IsUsed(IObjectBase algorithm)
+        {
+            return GetUsedCRCAlgorithmIds().Contains(ParameterAccess.GetParameter<int?, int>(algorithm, AlgoData.Index));
+        }
+
         private void Connect(Control c1, Control c2)
         {
             // Both directions are stored so a checkbox finds its text box and a text box finds its
@@ -364,7 +372,7 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.Controls.ProjectSettings
             algorithmListView.Items.Clear();
             foreach (IObjectBase item in CRCAlgoithms)
             {
-                CreateAndInsertNewAlgorithmEntry(ParameterAccess.GetParameter<string>(item, AlgoData.Name), ParameterAccess.GetParameter<int?, string>(item, AlgoData.Index), ParameterAccess.GetParameter<bool?, bool>(item, AlgoData.IsUsed));
+                CreateAndInsertNewAlgorithmEntry(ParameterAccess.GetParameter<string>(item, AlgoData.Name), ParameterAccess.GetParameter<int?, string>(item, AlgoData.Index), IsUsed(item));
             }
 
             headerPathCheckBox.Checked = ParameterAccess.GetParameter<bool?, bool>(CrcDataStructure, CrcData.IsCrcHeaderFilePathRelativeIfPossible);
@@ -387,11 +395,11 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.Controls.ProjectSettings
         /// </summary>
         private void SetImportMenuEnable()
         {
-            // Import stays disabled while any stored algorithm is marked as used, because an
+            // Import stays disabled while any stored algorithm is used by a frame, because an
             // import replaces the whole algorithm list.
             foreach (IObjectBase item in CRCAlgoithms)
             {
-                if (ParameterAccess.GetParameter<bool?, bool>(item, AlgoData.IsUsed))
+                if (IsUsed(item))
                 {
                     b_Import.Enabled = false;
                     return;
@@ -601,11 +609,11 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.Controls.ProjectSettings
 
             string Full_Path = FilePath;
             bool converted = true;
-            // A path starting with ".\\" is taken as already relative; other paths are checked
-            // whether they can be made relative to the generation path.
+            // A path starting with ".\\" is taken as already relative; other paths are made
+            // relative to the generation path where they can be.
             if (!Full_Path.StartsWith(".\\"))
             {                
-                m_PathHelper.TransformPath(Full_Path, GenerationAbsolutePath, true, out converted);
+                FilePath = m_PathHelper.TransformPath(Full_Path, GenerationAbsolutePath, true, out converted);
             }
 
             if (converted && frameIdPathCheckBox.Checked)
@@ -671,6 +679,8 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.Controls.ProjectSettings
                 frameIdPathCheckBox.Checked = crcStructure.IsFrameIDPathRelative;
                 headerPathCheckBox.Checked = crcStructure.IsHeaderPathRelative;
                 includePathCheckBox.Checked = crcStructure.IsIncludePathRelative;
+                // the frame ID path is checked again now that its box is set
+                SetFrameIDErrorProvider();
                 // clear list
                 algorithmListView.Items.Clear();
                 //add items to listview

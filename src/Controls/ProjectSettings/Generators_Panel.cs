@@ -24,6 +24,8 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.Controls.ProjectSettings
         private IProgressProvider progressProvider;
         private GlobalGeneratorParameterProviderStore globalSettings;
         private List<GeneratorParameterProvider> providers = new List<GeneratorParameterProvider>();
+        // The generation path before the last change in the grid (Mono's grid reports the new value as the old one).
+        private string absolutePath;
 
         /// <summary>
         /// Raised when the generation path is changed in the grid, with the old and the new path.
@@ -44,7 +46,7 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.Controls.ProjectSettings
             this.progressProvider = progressProvider;
 
             this.globalSettings = new GlobalGeneratorParameterProviderStore();
-            this.globalSettings.AbsolutePath = generatorsManager.AbsoluteGenerationPath;
+            this.globalSettings.AbsolutePath = this.absolutePath = generatorsManager.AbsoluteGenerationPath;
             TreeNode globalNode = new TreeNode(Strings.GlobalCodeGeneratorSettingsName);
             globalNode.Tag = this.globalSettings;
 
@@ -135,7 +137,7 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.Controls.ProjectSettings
         {
             if (e.ChangedItem.PropertyDescriptor.Name == "AbsolutePath" && AbsolutePathHasChanged != null)
             {
-                AbsolutePathHasChanged((string)e.OldValue, this.globalSettings.AbsolutePath);
+                AbsolutePathHasChanged(this.absolutePath, this.absolutePath = this.globalSettings.AbsolutePath);
             }
         }
 

@@ -1,7 +1,8 @@
 // Stand-in for the matrix file handler of the FlexRay configuration manager: imports a FIBEX file into
 // the K-matrix store (after a schema validation when asked for), keeps the imported state and the file
 // names, tells the file dialog about a file (format, version, time, whether a schema is at hand) and, as
-// a project component, keeps the matrix file path in the project and reads the file again on load.
+// a project component, keeps the matrix file path in the project (relative to the project file when the
+// project settings ask for it) and reads the file again on load.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -242,13 +243,16 @@ namespace torneTec.FlexRayMM.FlexRayConfigurationManager
 
         #region IProjectComponent
 
-        /// <summary>The matrix file path kept in the project; setting it (project load) reads the file again, asking for it when it is missing.</summary>
+        /// <summary>
+        /// The matrix file path kept in the project, relative to the project's folder when the project settings ask for it;
+        /// setting it (project load) reads the file again, asking for it when it is missing.
+        /// </summary>
         public object DataObject
         {
-            get { return KMatrixFileImported ? KMatrixFileName : null; }
+            get { return KMatrixFileImported ? TransformPath(KMatrixFileName, RelativePath) : null; }
             set
             {
-                string fileName = value as string;
+                string fileName = TransformPath(value as string, false);
                 if (fileName == null)
                 {
                     ClearDataStructure();
@@ -264,6 +268,11 @@ namespace torneTec.FlexRayMM.FlexRayConfigurationManager
                 }
             }
         }
+
+        private bool RelativePath => (m_Manager as FlexRayConfigurationManager)?.BusCfg.OfKind("ProjectSettings").FirstOrDefault()?.Get<bool>("SaveRelativeCommunicationClusterPath") ?? false;
+
+        private string TransformPath(string path, bool relative)
+            => m_Manager == null || ProjectPath == null ? path : m_Manager.GetPathHelper().TransformPath(path, Path.GetDirectoryName(ProjectPath), relative, out _);
 
         public void ClearDataStructure()
         {

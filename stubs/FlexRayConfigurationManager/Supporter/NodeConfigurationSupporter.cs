@@ -20,14 +20,16 @@ namespace torneTec.FlexRayMM.FlexRayConfigurationManager.Supporter
 
         private static readonly string[] ComCodeNames = { "EntryCode", "ExitCode" };
 
-        public NodeConfigurationSupporter(DataStore kMatrix, DataStore busCfg)
+        public NodeConfigurationSupporter(DataStore kMatrix, DataStore busCfg, ParameterAccess parameterAccess)
         {
             K = kMatrix;
             B = busCfg;
+            P = parameterAccess;
         }
 
         private DataStore K { get; }
         private DataStore B { get; }
+        private ParameterAccess P { get; }
 
         /// <summary>Gives each test node without one its synchronisation task (called once the node is made).</summary>
         public void InitializeNode()
@@ -278,13 +280,13 @@ namespace torneTec.FlexRayMM.FlexRayConfigurationManager.Supporter
         public void SetMultipleBusses(bool enable, uint configurationId)
         {
             DataObject settings = B.OfKind("ProjectSettings").FirstOrDefault();
-            settings?.Set("PreparedForMultipleBussesOnCN", enable);
-            settings?.Set("ConfigurationId", configurationId);
+            P.SetParameter(settings, new DataAccessor<bool>("PreparedForMultipleBussesOnCN"), enable);
+            P.SetParameter(settings, new DataAccessor<uint>("ConfigurationId"), configurationId);
         }
 
         public void SetAutomaticComDeliverTaskOffsetShift(uint offsetShift)
         {
-            B.OfKind("ProjectSettings").FirstOrDefault()?.Set("AutomaticComDeliverTaskOffsetShift", offsetShift);
+            P.SetParameter(B.OfKind("ProjectSettings").FirstOrDefault(), new DataAccessor<uint>("AutomaticComDeliverTaskOffsetShift"), offsetShift);
         }
 
         /// <summary>The switch codes of the frame's sub-frames sent event controlled and cyclically.</summary>
