@@ -6,7 +6,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using TorneTec.Hbc.Data;
 using torneTec.Bus.Common.BusDataAccessSupporter.Interfaces;
 using torneTec.Bus.Common.BusDataAccessSupporterBase.Interfaces.Common;
@@ -16,7 +15,7 @@ using torneTec.FlexRayMM.ProjectManager.Interfaces;
 
 namespace torneTec.FlexRayMM.FlexRayConfigurationManager
 {
-    public class FlexRayConfigurationManager : IFlexRayConfigurationManager, IChangableProjectComponent
+    public class FlexRayConfigurationManager : ChangableProjectComponentBase, IFlexRayConfigurationManager, IChangableProjectComponent
     {
         private readonly ParameterAccess m_ParameterAccess = new ParameterAccess();
         private readonly PathHelper m_PathHelper = new PathHelper();
@@ -25,7 +24,6 @@ namespace torneTec.FlexRayMM.FlexRayConfigurationManager
         private readonly CCMembershipHandler m_Memberships;
         private readonly KMatrixHandler m_KMatrixHandler;
         private readonly Supporter.NodeConfigurationSupporter m_Supporter;
-        private bool m_IsChanged;
 
         public FlexRayConfigurationManager(IBusDataAccessSupporter bdas, SendMessage sendMessage)
         {
@@ -190,21 +188,6 @@ namespace torneTec.FlexRayMM.FlexRayConfigurationManager
 
         #region IChangableProjectComponent
 
-        public event IsChangedPropertyChanged IsChangedPropertyChangedEvent;
-
-        public bool IsChanged
-        {
-            get { return m_IsChanged; }
-            set
-            {
-                if (m_IsChanged != value)
-                {
-                    m_IsChanged = value;
-                    IsChangedPropertyChangedEvent?.Invoke(value);
-                }
-            }
-        }
-
         public object DataObject
         {
             get { return Snapshot(BusCfg, KMatrix); }
@@ -227,8 +210,6 @@ namespace torneTec.FlexRayMM.FlexRayConfigurationManager
             BusCfg.Clear();
             CreateDefaultConfiguration();
         }
-
-        public Type GetDeserializationType(AssemblyName assemblyName, string typeName) => null;
 
         #endregion
     }

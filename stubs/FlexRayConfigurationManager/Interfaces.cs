@@ -42,8 +42,6 @@ namespace torneTec.FlexRayMM.FlexRayConfigurationManager.Interfaces
         ICCMembershipHandler GetCCMembershipHandler();
         IPathHelper GetPathHelper();
         ICRCHelper GetCRCHelper();
-        /// <summary>Builds the configuration skeleton (cluster, test node, memberships) after a matrix import.</summary>
-        void RefreshAfterECUNetworkRead();
     }
 
     /// <summary>Reads and writes the named values of the objects.</summary>
@@ -98,7 +96,6 @@ namespace torneTec.FlexRayMM.FlexRayConfigurationManager.Interfaces
         bool IsLoggingAndReplayConfigurationCompatibleWithHardwareConfiguration(string processorBoardType);
         void SetCurrentHardwareConfiguration(string processorBoardType, string ioBoardType, string controllerModule);
         void SetHardwareConfiguration(string processorBoardType, string ioBoardType, string controllerModule);
-        bool SearchAndSetFirstCompatibleHardware();
         void SendHardwareConfigurationMessage();
         double GetMicroSeconds(double slotSafetyMarginFactor);
         void ResetSafetyMargins();

@@ -9,7 +9,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Text;
 using System.Xml;
 using TorneTec.Hbc.Data;
@@ -254,12 +253,11 @@ namespace torneTec.FlexRayMM.GeneratorsManager
     }
 
     /// <summary>Holds and runs the generators; as a project component it saves and restores their configurable settings.</summary>
-    public class CodeGeneratorsManager : IGeneratorsMananager, IChangableProjectComponent
+    public class CodeGeneratorsManager : ChangableProjectComponentBase, IGeneratorsMananager, IChangableProjectComponent
     {
         private readonly List<ConfigurationFileGenerator> m_Generators;
         private readonly IBusDataAccessSupporter m_Bdas;
         private readonly SendMessage m_SendMessage;
-        private bool m_IsChanged;
 
         public CodeGeneratorsManager(IBusDataAccessSupporter bdas, SendMessage sendMessage)
         {
@@ -267,8 +265,6 @@ namespace torneTec.FlexRayMM.GeneratorsManager
             m_SendMessage = sendMessage;
             m_Generators = new List<ConfigurationFileGenerator> { new ComCodeGenerator(bdas, sendMessage), new TRCFileGenerator(bdas, sendMessage) };
         }
-
-        public event IsChangedPropertyChanged IsChangedPropertyChangedEvent;
 
         public IList<IGenerator> GetGenerators() => m_Generators.ToList<IGenerator>();
 
@@ -394,19 +390,6 @@ namespace torneTec.FlexRayMM.GeneratorsManager
 
         private void Send(MessageIDList id, MessagePriority priority, params object[] parameters) => m_SendMessage?.Invoke(id, priority, this, parameters);
 
-        public bool IsChanged
-        {
-            get { return m_IsChanged; }
-            set
-            {
-                if (m_IsChanged != value)
-                {
-                    m_IsChanged = value;
-                    IsChangedPropertyChangedEvent?.Invoke(value);
-                }
-            }
-        }
-
         /// <summary>Generator id → (setting name → value) of the configurable settings.</summary>
         public object DataObject
         {
@@ -450,7 +433,5 @@ namespace torneTec.FlexRayMM.GeneratorsManager
             }
             IsChanged = false;
         }
-
-        public Type GetDeserializationType(AssemblyName assemblyName, string typeName) => null;
     }
 }

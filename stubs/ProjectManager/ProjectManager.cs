@@ -37,6 +37,30 @@ namespace torneTec.FlexRayMM.ProjectManager.Interfaces
         event IsChangedPropertyChanged IsChangedPropertyChangedEvent;
     }
 
+    /// <summary>Base of the components whose changes mark the project: IsChanged, told to the project manager.</summary>
+    public abstract class ChangableProjectComponentBase
+    {
+        private bool m_IsChanged;
+
+        public event IsChangedPropertyChanged IsChangedPropertyChangedEvent;
+
+        public bool IsChanged
+        {
+            get { return m_IsChanged; }
+            set
+            {
+                if (m_IsChanged != value)
+                {
+                    m_IsChanged = value;
+                    IsChangedPropertyChangedEvent?.Invoke(value);
+                }
+            }
+        }
+
+        /// <summary>The usual lookup reads the saved types back.</summary>
+        public Type GetDeserializationType(AssemblyName assemblyName, string typeName) => null;
+    }
+
     public interface IProjectManagerController
     {
         /// <summary>The path of the project file, null while the project was never saved or loaded.</summary>

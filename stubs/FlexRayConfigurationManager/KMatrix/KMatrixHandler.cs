@@ -8,7 +8,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Xml;
 using System.Xml.Linq;
 using System.Xml.Schema;
@@ -28,17 +27,16 @@ namespace torneTec.FlexRayMM.FlexRayConfigurationManager
         public string FileVersion { get; set; }
     }
 
-    public class KMatrixHandler : IKMatrixHandler, IChangableProjectComponent
+    public class KMatrixHandler : ChangableProjectComponentBase, IKMatrixHandler, IChangableProjectComponent
     {
         private const string XsiNamespace = "http://www.w3.org/2001/XMLSchema-instance";
-        private readonly IFlexRayConfigurationManager m_Manager;
+        private readonly FlexRayConfigurationManager m_Manager;
         private readonly IKMatrixData m_KMatrix;
         private readonly SendMessage m_SendMessage;
         private GetFIBEXFileName m_GetKMatrixFileName;
         private bool m_Imported;
-        private bool m_IsChanged;
 
-        public KMatrixHandler(IFlexRayConfigurationManager manager, IKMatrixData kMatrix, SendMessage sendMessage)
+        public KMatrixHandler(FlexRayConfigurationManager manager, IKMatrixData kMatrix, SendMessage sendMessage)
         {
             m_Manager = manager;
             m_KMatrix = kMatrix;
@@ -46,8 +44,6 @@ namespace torneTec.FlexRayMM.FlexRayConfigurationManager
         }
 
         public event PropertyChangedEventHandler KMatrixFileImportedChangedEvent;
-
-        public event IsChangedPropertyChanged IsChangedPropertyChangedEvent;
 
         /// <summary>Whether a matrix file is imported; each import and clear raises the event, so the views read the K-matrix again.</summary>
         public bool KMatrixFileImported
@@ -70,19 +66,6 @@ namespace torneTec.FlexRayMM.FlexRayConfigurationManager
 
         public GetFIBEXFileName GetKMatrixFileName { set { m_GetKMatrixFileName = value; } }
 
-        public bool IsChanged
-        {
-            get { return m_IsChanged; }
-            set
-            {
-                if (m_IsChanged != value)
-                {
-                    m_IsChanged = value;
-                    IsChangedPropertyChangedEvent?.Invoke(value);
-                }
-            }
-        }
-
         /// <summary>Imports the file, looks for hardware that fits it and builds the configuration for it.</summary>
         public bool ImportKMatrixFile(string fileName, IHardwareConfigurationHelper hardware)
         {
@@ -90,7 +73,7 @@ namespace torneTec.FlexRayMM.FlexRayConfigurationManager
             {
                 return false;
             }
-            if (hardware != null && !hardware.SearchAndSetFirstCompatibleHardware())
+            if (hardware != null && !((HardwareConfigurationHelper)hardware).SearchAndSetFirstCompatibleHardware())
             {
                 m_SendMessage?.Invoke(MessageIDList.FEX2_PF_DIFFERENT_TIMING_COMPARED_TO_HW, MessagePriority.Error, this, fileName);
                 ClearDataStructure();
@@ -269,7 +252,7 @@ namespace torneTec.FlexRayMM.FlexRayConfigurationManager
             }
         }
 
-        private bool RelativePath => (m_Manager as FlexRayConfigurationManager)?.BusCfg.OfKind("ProjectSettings").FirstOrDefault()?.Get<bool>("SaveRelativeCommunicationClusterPath") ?? false;
+        private bool RelativePath => m_Manager?.BusCfg.OfKind("ProjectSettings").FirstOrDefault()?.Get<bool>("SaveRelativeCommunicationClusterPath") ?? false;
 
         private string TransformPath(string path, bool relative)
             => m_Manager == null || ProjectPath == null ? path : m_Manager.GetPathHelper().TransformPath(path, Path.GetDirectoryName(ProjectPath), relative, out _);
@@ -279,8 +262,6 @@ namespace torneTec.FlexRayMM.FlexRayConfigurationManager
             m_KMatrix.Store.Clear();
             KMatrixFileImported = false;
         }
-
-        public Type GetDeserializationType(AssemblyName assemblyName, string typeName) => null;
 
         #endregion
     }
