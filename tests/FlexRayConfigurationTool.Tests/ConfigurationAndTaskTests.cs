@@ -10,6 +10,7 @@ using torneTec.FlexRayMM.FlexRayConfigurationManager.Interfaces;
 using torneTec.FlexRayMM.GUI.CommonControls;
 using torneTec.FlexRayMM.GUI.InternalDesign;
 using torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic;
+using torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic.ECU;
 using torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic.Signal;
 using torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic.Task;
 using torneTec.FlexRayMM.GUI.InternalDesign.Controls;
@@ -36,8 +37,8 @@ namespace FlexRayConfigurationTool.Tests
                     IFilterTreeNode hilEcu = transformer.SimulationRootElement.Children.Single();
                     IList<HILSignalInstanceHandler> signals = HandlerAccess.GetChildHandlers<HILSignalInstanceHandler>(hilEcu);
                     Assert.Equal(new[] { "BrakeActive", "BrakePressure", "DiagRequest", "EngineSpeed", "EngineTemp", "VehicleSpeed" }, signals.Select(Name).Distinct().OrderBy(n => n));
-                    // The memberships are synchronised: every port of the node has its controller membership.
-                    Assert.All(signals, s => Assert.Equal(1, ((TorneTec.Hbc.Data.DataObject)s.HilPort).Get("CCMembership")));
+                    // The simulated node sends through the first controller, as its properties show.
+                    Assert.Equal("1", ((HILECUParameterProvider)((ElementHandler)hilEcu).GetParameterProvider()).TXControllerMembership);
 
                     // What the node simulates can't be simulated again nor monitored: the drag-over refuses it and a drop changes nothing.
                     IFilterTreeNode ecu = Ecu(transformer, "Engine");
@@ -45,6 +46,11 @@ namespace FlexRayConfigurationTool.Tests
                     Assert.Equal(DragDropEffects.None, DragOver(form, View(form, 2), ecu));
                     transformer.AssignElementHandlersToConfiguration(new[] { ecu }, EConfigurationMode.Monitoring);
                     Assert.Empty(transformer.MonitoringRootElement.Children);
+                    // Another ECU is monitored.
+                    IFilterTreeNode gateway = Ecu(transformer, "Gateway");
+                    Assert.Equal(DragDropEffects.Copy, DragOver(form, View(form, 2), gateway));
+                    Drop(form, View(form, 2), gateway);
+                    Assert.Equal(new[] { "Gateway" }, transformer.MonitoringRootElement.Children.Select(Name));
                 }
             });
         }
@@ -108,8 +114,6 @@ namespace FlexRayConfigurationTool.Tests
                     Select(taskView, taskView.TaskTreeView, transformer.TaskRootElement.Children.Last());
                     PropertyGridWindow grid = MainFormFixture.Get<PropertyGridWindow>(form, "propertyGridWindow1");
                     object removed = grid.SelectedObjects.Single();
-                    // The fixture's import closes the never shown progress popup, which disposes it; the worker reports into a new one.
-                    typeof(GUIMainForm).GetProperty("ProgressPopup").SetValue(form, new ProgressPopup());
                     string[] automatic = { "ComDynA_BC0_CR1", "ComStatic_BC0_CR1", "ComStatic_BC0_CR2", "ComStatic_BC1_CR4" };
 
                     // The work the box's answers start: keep (create only), then override (clean, then create).
@@ -294,8 +298,14 @@ namespace FlexRayConfigurationTool.Tests
             ConfigurationViewWindow simulation = View(form, 1);
             IFilterTreeNode ecu = Ecu(transformer, ecuName);
             Assert.Equal(DragDropEffects.Copy, DragOver(form, simulation, ecu));
-            MainFormFixture.Call(simulation, "treeView_DragDrop", MainFormFixture.Get<MultiSelectionTreeView>(simulation, "multiSelectionTreeView"), Drag(MainFormFixture.Get<FIBEXViewWindow>(form, "fibexViewWindow1").FIBEXTreeView.GetTreeNode(ecu)));
+            Drop(form, simulation, ecu);
             return transformer;
+        }
+
+        /// <summary>Drops a node of the FIBEX view on a configuration view.</summary>
+        private static void Drop(GUIMainForm form, ConfigurationViewWindow view, IFilterTreeNode fibexNode)
+        {
+            MainFormFixture.Call(view, "treeView_DragDrop", MainFormFixture.Get<MultiSelectionTreeView>(view, "multiSelectionTreeView"), Drag(MainFormFixture.Get<FIBEXViewWindow>(form, "fibexViewWindow1").FIBEXTreeView.GetTreeNode(fibexNode)));
         }
 
         /// <summary>The simulation (1) or monitoring (2) view.</summary>

@@ -250,12 +250,13 @@ namespace FlexRayConfigurationTool.Tests
                     bool converted;
                     MainFormFixture.Get<TextBox>(crc, "frameIdPathTextBox").Text = GlobalAccessor.FlexRayConfigurationManager.GetPathHelper().TransformPath(
                         MainFormFixture.DataFile("Sample.xml"), form.ProjectComponentsContainer.GeneratorsManager.AbsoluteGenerationPath, true, out converted);
-                    // b_Export_Click after its save dialog:
-                    using (FileStream stream = new FileStream(file, FileMode.Create, FileAccess.Write))
-                    {
-                        MainFormFixture.Call(crc, "CopyDataFromGUIToCrcDataStructure");
-                        MainFormFixture.Get<ICRCHelper>(crc, "m_CRCHelper").Write(stream, CrcSettings, GlobalAccessor.ParameterAccess);
-                    }
+                    // The export button, its save dialog confirmed with the file name.
+                    File.Delete(file);
+                    MainFormFixture.Get<SaveFileDialog>(crc, "exportCrcConfigDialog").FileName = file;
+                    var timer = new Timer { Interval = 500, Enabled = true };
+                    timer.Tick += (s, e) => Application.OpenForms.Cast<Form>().Last().AcceptButton?.PerformClick();
+                    Click(crc, "b_Export_Click");
+                    timer.Dispose();
 
                     crc = OpenSettings(form).crc_panel;
                     MainFormFixture.Get<ListView>(crc, "algorithmListView").Items.Clear();
