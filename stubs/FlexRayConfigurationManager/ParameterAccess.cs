@@ -2,7 +2,7 @@
 // values of the objects in the data store. K-matrix values are read-only; a bus-configuration value is
 // editable unless its object holds false under ConfigurableKey(name); writing a new value raises Changed
 // (the configuration manager then counts as changed). Also finds the HIL frames and ports that belong
-// together and copies a port value to the other ports of the same signal instance.
+// together and copies a port value to the other ports of the same signal instance and ECU.
 using System.Collections.Generic;
 using System.Linq;
 using TorneTec.Hbc.Data;
@@ -40,7 +40,7 @@ namespace torneTec.FlexRayMM.FlexRayConfigurationManager
         public bool GetConfigurable<T>(IObjectBase element, IDataAccessor<T> parameter)
             => element is DataObject o && o.Kind.StartsWith("BusCfg.") && !(o.Get(ConfigurableKey(NameOf(parameter))) is false);
 
-        /// <summary>Gives the other ports of the signal instance (of the same kind) the port's value.</summary>
+        /// <summary>Gives the other ports of the signal instance (of the same kind and ECU) the port's value.</summary>
         public void SynchronizeWithOtherPorts<T>(IObjectBase hilPort, IObjectBase hilSignalInstance, IDataAccessor<T> parameter)
         {
             object value = ((DataObject)hilPort).Get(NameOf(parameter));
@@ -48,7 +48,8 @@ namespace torneTec.FlexRayMM.FlexRayConfigurationManager
             {
                 return;
             }
-            foreach (DataObject port in Linked(hilSignalInstance, "IsChildOfBusCfgAbstractPort").Cast<DataObject>().Where(p => p != hilPort && p.Kind == ((DataObject)hilPort).Kind))
+            DataObject own = (DataObject)hilPort;
+            foreach (DataObject port in Linked(hilSignalInstance, "IsChildOfBusCfgAbstractPort").Cast<DataObject>().Where(p => p != own && p.Kind == own.Kind && p.Get<string>("ECUId") == own.Get<string>("ECUId")))
             {
                 port.Set(NameOf(parameter), value);
             }

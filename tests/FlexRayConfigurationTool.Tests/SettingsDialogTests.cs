@@ -465,9 +465,25 @@ namespace FlexRayConfigurationTool.Tests
                         Assert.False(featureOn());
                         Assert.Equal(0, selected.Nodes[0].Nodes.Count);
                         Assert.Single(available.Nodes);
+
+                        // A signal that two ECUs receive moves for the one it is dragged from alone, and back.
+                        feature.SelectedItem = feature.Items.Cast<object>().Single(f => f.ToString().StartsWith("Signal RX Status Access"));
+                        available.ExpandAll();
+                        TreeNode signal = AllNodes(available.Nodes).First(n => n.Text == "BrakeActive" && n.FullPath.StartsWith("Engine"));
+                        Assert.Contains(AllNodes(available.Nodes), n => n.Text == "BrakeActive" && n.FullPath.StartsWith("Gateway"));
+                        MainFormFixture.Call(panel, "multiSelectionTreeView2_SelectedDragDrop", selected, new SelectedDragEventArgs(Drag(signal), selected.Nodes[0]));
+                        selected.ExpandAll();
+                        Assert.Equal(new[] { "Engine" }, AllNodes(selected.Nodes).Where(n => n.Text == "BrakeActive").Select(n => n.FullPath.Split('\\')[1]));
+                        MainFormFixture.Call(panel, "multiSelectionTreeView1_DragDrop", available, Drag(AllNodes(selected.Nodes).Single(n => n.Text == "BrakeActive")));
+                        Assert.DoesNotContain(AllNodes(selected.Nodes), n => n.Text == "BrakeActive");
                     }
                 }
             });
+        }
+
+        private static IEnumerable<TreeNode> AllNodes(TreeNodeCollection nodes)
+        {
+            return nodes.Cast<TreeNode>().SelectMany(n => new[] { n }.Concat(AllNodes(n.Nodes)));
         }
 
         private static DragEventArgs Drag(TreeNode node)
