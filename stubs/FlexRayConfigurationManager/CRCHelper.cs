@@ -56,11 +56,11 @@ namespace torneTec.FlexRayMM.FlexRayConfigurationManager
             return algorithm;
         }
 
-        /// <summary>Clears the name through the parameter access first, which marks the removal as a change.</summary>
+        /// <summary>Removes the algorithm; the parameter access marks the removal as a change.</summary>
         public void DeleteCrcAlgorithmDefinition(IObjectBase algorithm)
         {
-            m_ParameterAccess.SetParameter(algorithm, new DataAccessor<string>("Name"), null);
             ((DataObject)algorithm).Store?.Remove(algorithm);
+            m_ParameterAccess.OnChanged();
         }
 
         public void Write(Stream stream, IObjectBase crcSettings, IParameterAccess parameterAccess)

@@ -33,9 +33,12 @@ namespace torneTec.FlexRayMM.FlexRayConfigurationManager
             ((DataObject)element).Set(NameOf(parameter), value);
             if (changed)
             {
-                Changed?.Invoke();
+                OnChanged();
             }
         }
+
+        /// <summary>Raises Changed for a change made past SetParameter (an object removed).</summary>
+        public void OnChanged() => Changed?.Invoke();
 
         public bool GetConfigurable<T>(IObjectBase element, IDataAccessor<T> parameter)
             => element is DataObject o && o.Kind.StartsWith("BusCfg.") && !(o.Get(ConfigurableKey(NameOf(parameter))) is false);
