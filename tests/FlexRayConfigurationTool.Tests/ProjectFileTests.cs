@@ -150,6 +150,8 @@ namespace FlexRayConfigurationTool.Tests
                         MainFormFixture.Call(form, "GUIMainForm_FormClosing", form, closing);
                         Assert.False(closing.Cancel);
                         Assert.False(MainFormFixture.Get<bool>(form, "askIfExist"));
+                        // Application.Exit posted the quit message: take it, or it ends the next dialog's loop at once.
+                        Application.Run();
                     }
                 }
                 finally
