@@ -251,7 +251,7 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic
         /// <summary>
         /// Order matters: the hardware notification is sent before the path and flag are set, and
         /// setting FIBEXImported true fires the event that rebuilds controller membership. If the
-        /// flag was already true no event fires and membership is not rebuilt.
+        /// flag was already true the event is raised directly so membership is rebuilt as well.
         /// </summary>
         public bool ImportFIBEXFile(string FileName, bool sendHardwareChangeMessage)
         {
@@ -259,7 +259,14 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic
             {
                 OnHardwareConfigurationChanged(sendHardwareChangeMessage);
                 importedFIBEXFilePath = FileName;
-                FIBEXImported = true;
+                if (FIBEXImported)
+                {
+                    OnFIBEXImportedChanged();
+                }
+                else
+                {
+                    FIBEXImported = true;
+                }
                 m_FIBEXComp.IsChanged = true;
                 return true;
             }
