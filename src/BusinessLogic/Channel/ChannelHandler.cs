@@ -273,10 +273,12 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic.Channel
 					else
 					{
 						//second connected port found
-						GlobalAccessor.BDASHelper.KMatrixAbstractPortIfc.Relations.IsChildOfKMatrixChannel.Children(cp).First();
-						// The second port on this controller ends the loop at once, so the loop
-						// stops early and the other channel is never compared.
-						return true;
+						// A second port on this controller that lies on the other channel ends the
+						// loop at once; a port on the same channel lets the loop go on.
+						if (GlobalAccessor.BDASHelper.KMatrixAbstractPortIfc.Relations.IsChildOfKMatrixChannel.Children(cp).First() != otherChannel)
+						{
+							return true;
+						}
 					}
 				}
 			}
