@@ -228,11 +228,19 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic {
                 throw new System.ArgumentException();
             }
 
+            HilPortMembership previousHilPortMembership;
+            bool hadSeparateMembership = this.separateDefinedHilPorts.TryGetValue(hilPort.Id, out previousHilPortMembership);
+
             AddAndSetSeparateHilPortMembership(hilPort, hilPortMembership);
 
             // An inconsistent result is undone, so the call has no effect and raises no error.
             if(!this.IsConfigurationConsistent) {
-                RemoveAndResetSeparateHilPortMembership(hilPort);
+                if (hadSeparateMembership) {
+                    AddAndSetSeparateHilPortMembership(hilPort, previousHilPortMembership.Membership);
+                }
+                else {
+                    RemoveAndResetSeparateHilPortMembership(hilPort);
+                }
             }
         }
 
