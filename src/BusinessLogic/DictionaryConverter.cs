@@ -82,10 +82,10 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic
     private class ConstantPropertyDescriptor : SimplePropertyDescriptor
     {
       /// <summary>
-      /// value.GetType() requires a non-null value.
+      /// A null value is given the property type object.
       /// </summary>
       public ConstantPropertyDescriptor(string name, object value)
-        : base(typeof(object), name, value.GetType())
+        : base(typeof(object), name, value == null ? typeof(object) : value.GetType())
       {
         Value = value;
       }
