@@ -275,7 +275,7 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic.Frame
                         setHIlPort(hilPort);
                         var hilOutPortOfSameFrame = GlobalAccessor.BDASHelper.BusCfgOutPortIfc.Relations.RelatedHILOutPortOnTheSecondChannel.Children(hilPort);
                         if (hilOutPortOfSameFrame.Any())
-                            setHIlPort(hilPort);
+                            setHIlPort(hilOutPortOfSameFrame.First());
                     }
                 }
                 OnParameterChanged();
