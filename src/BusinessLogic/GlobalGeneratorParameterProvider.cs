@@ -125,7 +125,7 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic
         /// </summary>
         public void WriteBack()
         {
-            if (this.AbsolutePath != this.backingStore.AbsolutePath)
+            if (this.backingStore.AbsolutePath != null && this.AbsolutePath != this.backingStore.AbsolutePath)
             {
                 // Goes through the validating setter, so listeners are notified and the project is
                 // marked as changed.
