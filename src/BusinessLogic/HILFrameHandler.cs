@@ -72,9 +72,8 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic
             IList<IElement> REDPorts = this.hilFrameElement.GetParents( this.m_HILPort.Type );
             foreach( IElement REDPort in REDPorts )
             {
-                // The ECU port check reads this node's own port, not REDPort, so only the task
-                // membership varies per parent port.
-                if( ( this.m_HILPort.GetParameter( "ECUPortRef" ).Value == this.m_ECUPort ) &&
+                // Both the ECU port check and the task membership are read from each parent port.
+                if( ( REDPort.GetParameter( "ECUPortRef" ).Value == this.m_ECUPort ) &&
                     ( this.GetParents( REDPort, EElementType.Task ).Count > 0 ) )
                 {
                     return true;
