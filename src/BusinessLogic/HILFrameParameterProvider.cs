@@ -68,6 +68,7 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic
                 {
                     case EUsingFrameType.Sync:
                         keyFrameType = EFlexRayKeySlotType.Sync;
+                        ControllerMembership = ERXMembership.Identical;
                         break;
                     case EUsingFrameType.StartupSync:
                         keyFrameType = EFlexRayKeySlotType.StartupSync;
