@@ -32,9 +32,9 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic.Task
                 {
                     foreach (IObjectBase port in GlobalAccessor.BDASHelper.BusCfgCommunicationTaskIfc.Relations.IsParentOfBusCfgAbstractPort.Children(communicationTask))
                     {
-                        IObjectBase channel = GlobalAccessor.BDASHelper.BusCfgAbstractPortIfc.Relations.IsChildOfBusCfgChannel.Children(port).First();
+                        IObjectBase channel = GlobalAccessor.BDASHelper.BusCfgAbstractPortIfc.Relations.IsChildOfBusCfgChannel.Children(port).FirstOrDefault();
 
-                        if (!resultList.Contains(channel))
+                        if (channel != null && !resultList.Contains(channel))
                         {
                             resultList.Add(channel);
                             // Returns early on the second distinct channel, the same as the base
