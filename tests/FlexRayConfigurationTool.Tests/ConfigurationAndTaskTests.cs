@@ -259,6 +259,17 @@ namespace FlexRayConfigurationTool.Tests
                     Assert.NotEmpty(task.Children);
                     timing.SetValue(provider, editor.EditValue(null, new TimingDropDown { Offset = 100, BaseCycle = 0 }, timing.GetValue(provider)));
                     Assert.Equal("BC:1; CR:2; OFF:100", timing.GetValue(provider).ToString());
+
+                    // An application task's entry code WCET counts in its timing: one beyond the cycle is taken back.
+                    MainFormFixture.Call(taskView, "CreateApplicationTaskMenuItem_Click", null, EventArgs.Empty);
+                    Select(taskView, taskView.TaskTreeView, transformer.TaskRootElement.Children.Last());
+                    object application = grid.SelectedObjects.Single();
+                    PropertyDescriptor entryWcet = TypeDescriptor.GetProperties(application)["EntryComWCET"];
+                    foreach (uint wcet in new[] { 5u, 64000u })
+                    {
+                        entryWcet.SetValue(application, wcet);
+                    }
+                    Assert.Equal(5u, entryWcet.GetValue(application));
                 }
             });
         }

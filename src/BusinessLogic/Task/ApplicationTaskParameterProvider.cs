@@ -129,13 +129,14 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic.Task
                     {
                         // set value to new value
                         ParameterAccess.SetParameter<uint?>(task, AbstractTaskData.WCET, value);
-                        // Unlike FunctionWCET, no WCET recalculation runs here before or after the
-                        // check; the rollback only restores the entry code task's own WCET
-                        // parameter.
+                        // As with FunctionWCET, the WCET is recalculated before the check and
+                        // again after a rollback of the entry code task's own WCET parameter.
+                        Supporter.RecalculateWCET(m_ElementId);
                         if (!Checker.IsTaskTimingValid(m_ElementId))
                         {
                             // value is inconsistend thus roll back
                             ParameterAccess.SetParameter<uint?>(task, AbstractTaskData.WCET, oldValue);
+                            Supporter.RecalculateWCET(m_ElementId);
                         }
                     }
                 }
@@ -169,12 +170,14 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic.Task
                     {
                         // set value to new value
                         ParameterAccess.SetParameter<uint?>(task, AbstractTaskData.WCET, value);
-                        // As with the entry code, the exit code WCET is checked without a
+                        // As with the entry code, the exit code WCET is checked after a
                         // recalculation, and an invalid timing restores the previous value.
+                        Supporter.RecalculateWCET(m_ElementId);
                         if (!Checker.IsTaskTimingValid(m_ElementId))
                         {
                             // value is inconsistend thus roll back
                             ParameterAccess.SetParameter<uint?>(task, AbstractTaskData.WCET, oldValue);
+                            Supporter.RecalculateWCET(m_ElementId);
                         }
                     }
                 }

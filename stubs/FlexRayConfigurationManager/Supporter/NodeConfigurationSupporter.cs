@@ -216,7 +216,8 @@ namespace torneTec.FlexRayMM.FlexRayConfigurationManager.Supporter
 
         /// <summary>
         /// WCET of a communication task: the adjustment factor times the base and element parts; of an
-        /// application task: its function WCET times the factor plus the WCETs of its communication tasks.
+        /// application task: its function WCET times the factor plus the WCETs of its entry and exit codes, which
+        /// are set in the property grid.
         /// </summary>
         public void RecalculateWCET(string taskId)
         {
@@ -226,9 +227,7 @@ namespace torneTec.FlexRayMM.FlexRayConfigurationManager.Supporter
             uint wcet;
             if (task.Is("BusCfg.ApplicationTask"))
             {
-                List<DataObject> codes = L(task, "IsParentOfBusCfgCommunicationTask").ToList();
-                codes.ForEach(c => RecalculateWCET(c.Id));
-                wcet = (uint)Math.Ceiling(factor * task.Get<uint>("FunctionWCET")) + (uint)codes.Sum(c => c.Get<uint>("WCET"));
+                wcet = (uint)Math.Ceiling(factor * task.Get<uint>("FunctionWCET")) + (uint)L(task, "IsParentOfBusCfgCommunicationTask").Sum(c => c.Get<uint>("WCET"));
             }
             else
             {
