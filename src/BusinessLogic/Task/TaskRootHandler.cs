@@ -22,8 +22,8 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic.Task
         }
 
         /// <summary>
-        /// Only the first cluster and that cluster's first ECU are read, and First() throws if the
-        /// cluster has no ECU. Application, communication and ground-state tasks share one key
+        /// Only the first cluster and that cluster's first ECU are read; a cluster without an
+        /// ECU yields no children. Application, communication and ground-state tasks share one key
         /// space, the bus configuration ID, so equal IDs across the lists map to a single child.
         /// </summary>
         protected override void CreateNewChildren()
@@ -34,7 +34,11 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic.Task
             if (vObjectBase.Any())
             {
                 // Relations of the busconfiguration cluster
-                IObjectBase singleObjectBase = BDASHelper.BusCfgClusterIfc.Relations.IsParentOfBusCfgECU.Children(vObjectBase.First()).First();
+                IObjectBase singleObjectBase = BDASHelper.BusCfgClusterIfc.Relations.IsParentOfBusCfgECU.Children(vObjectBase.First()).FirstOrDefault();
+                if (singleObjectBase == null)
+                {
+                    return;
+                }
                 IEnumerable<IObjectBase> childsOfobjectBase;
                 string strKeyBusCfgID;
                 TaskHandler tempTaskHandler;
