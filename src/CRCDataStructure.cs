@@ -515,7 +515,7 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign
         }
 
         /// <summary>
-        /// Resolves "." and ".." segments and drops empty ones; ".." never pops the root, so
+        /// Resolves "." and ".." segments and drops empty ones after any leading separators; ".." never pops the root, so
         /// "C:\..\x" becomes "C:\x". The result has no trailing separator.
         /// </summary>
         private static String NormalizePath(String path)
@@ -572,7 +572,7 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign
                     }
                 }
 
-                return builder.ToString();  
+                return path.Substring(0, path.Length - path.TrimStart(Path.DirectorySeparatorChar).Length) + builder.ToString();  
             }
         }
 
