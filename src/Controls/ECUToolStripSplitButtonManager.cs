@@ -69,6 +69,8 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.Controls
                 // items. Units themselves are not descended into.
                 handler.ChildElementAddedEvent += new EventHandler<FilterTreeNodeChildEventArgs>(IElementHandler_ChildAdded);
                 handler.ChildElementRemovedEvent += new EventHandler<FilterTreeNodeChildEventArgs>(IElementHandler_ChildRemoved);
+                foreach (IFilterTreeNode child in handler.Children)
+                    this.ElementAdded(child);
             }
         }
 
