@@ -192,7 +192,10 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.Controls
         {
             if (((ToolStripButton)sender).Checked)
             {
-                SetSortingButtonsEnable(true);
+                if (FrameFilterToolStripButton.Checked)
+                {
+                    SetSortingButtonsEnable(true);
+                }
 
                 FrameFilterToolStripButton.Checked = false;
                 FIBEXTreeView.RemoveFilter(FrameFilter);
@@ -332,7 +335,10 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.Controls
 
             if (this.shortNameFilterDialog1.IsActive)
             {
-                SetSortingButtonsEnable(true);
+                if (FrameFilterToolStripButton.Checked)
+                {
+                    SetSortingButtonsEnable(true);
+                }
 
                 FrameFilterToolStripButton.Checked = false;
                 FIBEXTreeView.RemoveFilter(FrameFilter);

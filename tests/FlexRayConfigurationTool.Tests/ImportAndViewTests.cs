@@ -354,6 +354,10 @@ namespace FlexRayConfigurationTool.Tests
                     MainFormFixture.Get<ToolStripButton>(view, args[0] == "TypeSortingToolStripButton" ? "DirectionSortingToolStripButton" : "TypeSortingToolStripButton").PerformClick();
                     MainFormFixture.Get<ToolStripButton>(view, args[0]).PerformClick();
                     Assert.Equal(args[1], Node(Tree(view), EngineA).Nodes[0].Text);
+
+                    // The signal view, turned on while the frame view is off, keeps the sorting.
+                    MainFormFixture.Get<ToolStripButton>(view, "SignalFilterToolStripButton").PerformClick();
+                    Assert.True(MainFormFixture.Get<ToolStripButton>(view, args[0]).Checked);
                 }
             });
         }
