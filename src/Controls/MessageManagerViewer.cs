@@ -93,8 +93,8 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.Controls
         }
 
         /// <summary>
-        /// May run on the provider's thread. Only the ListView insertion is marshalled to the UI
-        /// thread.
+        /// May run on the provider's thread. The ListView insertion and the count update are
+        /// marshalled to the UI thread.
         /// </summary>
         void Provider_NewMessageReceived(IMessage Message)
         {
@@ -135,7 +135,14 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.Controls
 
             // Counts come from the provider, not the list, so they refresh even when the message
             // is filtered out.
-            SetButtonPriorityCount();
+            if (toolStrip1.InvokeRequired)
+            {
+                toolStrip1.Invoke(new ThreadStart(SetButtonPriorityCount));
+            }
+            else
+            {
+                SetButtonPriorityCount();
+            }
         }
 
         private void SetButtonPriorityCount()
