@@ -189,7 +189,7 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.Controls
                 List.Clear();
                 // Walks only expanded nodes, so children of collapsed nodes between the ends are
                 // left out; the anchor itself stays unchanged.
-                for (TreeNode Node = StartTreeNode; Node != EndNode; Node = GetNextOpenNode(Node, true))
+                for (TreeNode Node = StartTreeNode; Node != null && Compare(Node, EndNode) < 0; Node = GetNextOpenNode(Node, true))
                 {
                     List.Add(Node);
                     MakeBlue(Node);

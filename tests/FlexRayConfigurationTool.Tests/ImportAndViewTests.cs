@@ -232,6 +232,18 @@ namespace FlexRayConfigurationTool.Tests
                     tree.SelectedNode = Node(tree, EngineA + @"\BrakeStatus");
                     Assert.Equal("BrakeStatus", ShortName(grid.SelectedObject));
                     Assert.False(create.Enabled);
+
+                    // A shift-click (as the tree's mouse-down sets it up) selects the range from the anchor, also
+                    // when the anchor's branch has been collapsed since.
+                    System.Reflection.FieldInfo mode = typeof(MultiSelectionTreeView).GetField("Mode", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+                    TreeNode channelA = Node(tree, EngineA);
+                    foreach (string path in new[] { @"FR_Cluster\Engine\CC_Engine\Channel_B", @"FR_Cluster\Engine" })
+                    {
+                        mode.SetValue(tree, Enum.Parse(mode.FieldType, "MultiShiftImmediately"));
+                        tree.SelectedNode = Node(tree, path);
+                        channelA.Collapse();
+                    }
+                    Assert.Equal(new[] { "Engine", "CC_Engine", "Channel_A", "BrakeStatus" }, tree.SelectedNodes.Select(n => n.Text));
                 }
             });
         }
