@@ -333,8 +333,7 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.Controls
                 VisualStyleElement element = null;
 
                 // e.State is a flags value. A combined state such as Selected together with Focus
-                // matches no case here, so element stays null and is passed to VisualStyleRenderer
-                // in that state.
+                // matches no single case here and is mapped by its Selected or HotLight flag.
                 switch (e.State)
                 {
                     case DrawItemState.None:
@@ -347,6 +346,11 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.Controls
                     case DrawItemState.HotLight:
 
                         element = VisualStyleElement.TrackBar.ThumbVertical.Hot;
+                        break;
+
+                    default:
+
+                        element = (e.State & (DrawItemState.Selected | DrawItemState.HotLight)) != 0 ? VisualStyleElement.TrackBar.ThumbVertical.Hot : VisualStyleElement.TrackBar.ThumbVertical.Normal;
                         break;
                 }
 
