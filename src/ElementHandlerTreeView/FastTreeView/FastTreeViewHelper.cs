@@ -108,9 +108,13 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.ElementHandlerTreeView.FastTreeV
         this.treeView.Cursor = Cursors.WaitCursor;
         treeView.BeginUpdate();
         });
-        // The search runs on the calling thread while the tree is frozen. It also brings every
+        // The search runs on the tree view thread while the tree is frozen. It also brings every
         // node it passes online, so a search that reaches the end has loaded the whole tree.
-        TreeNode nextTreeNode = FindNextTreeNode(treeView.SelectedNode, SubText);
+        TreeNode nextTreeNode = null;
+        CallOnTreeViewThreadIfNecessary(() =>
+        {
+        nextTreeNode = FindNextTreeNode(treeView.SelectedNode, SubText);
+        });
         CallOnTreeViewThreadIfNecessary(() =>
         {
         this.treeView.EndUpdate();
@@ -118,7 +122,10 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.ElementHandlerTreeView.FastTreeV
         });
         if (nextTreeNode!=null)
         {
+          CallOnTreeViewThreadIfNecessary(() =>
+          {
           treeView.SelectedNode = nextTreeNode;
+          });
           return GetFastTreeNode(nextTreeNode);
         }
         return null;
