@@ -238,14 +238,23 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign {
             microSecondsLabel.Text = string.Format("= {0:0.###} µs", this.hardware.GetMicroSeconds(Convert.ToDouble(slotNumericUpDown.Value)));
         }
         private void listBox1_DrawItem(object sender, DrawItemEventArgs e) {
+            if (e.Index < 0) {
+                return;
+            }
             string isGSTPlacingPossible = (sender as ListBox).Items[e.Index] as string;
             this.drawItem(sender, e, this.hardware.IsGSTPlacingPossibleForProcessorBoardType(isGSTPlacingPossible));
         }
         private void listBox2_DrawItem(object sender, DrawItemEventArgs e) {
+            if (e.Index < 0) {
+                return;
+            }
             string isGSTPlacingPossible = (sender as ListBox).Items[e.Index] as string;
             this.drawItem(sender, e, this.hardware.IsGSTPlacingPossibleForProcessorAndIOBoardType(this.listBox1.SelectedItem as string, isGSTPlacingPossible));
         }
         private void listBox3_DrawItem(object sender, DrawItemEventArgs e) {
+            if (e.Index < 0) {
+                return;
+            }
             string isGSTPlacingPossible = (sender as ListBox).Items[e.Index] as string;
             this.drawItem(sender, e, this.hardware.IsGSTPlacingPossibleForHardwareConfiguration(this.listBox1.SelectedItem as string, this.listBox2.SelectedItem as string, isGSTPlacingPossible));
         }
@@ -267,8 +276,8 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign {
                 brush = new SolidBrush(SystemColors.GrayText);
             }
             ListBox listBox = sender as ListBox;
-            // e.Index is used without a check; ListBox raises DrawItem with -1 when it is empty,
-            // which would throw here.
+            // e.Index is used without a check here; ListBox raises DrawItem with -1 when it is
+            // empty, and the DrawItem handlers skip that case before calling this method.
             RectangleF layoutRectangle = new RectangleF(e.Bounds.Location, e.Graphics.MeasureString(listBox.Items[e.Index] as string, e.Font));
             e.Graphics.DrawString(listBox.Items[e.Index] as string, e.Font, brush, layoutRectangle);
             listBox.HorizontalExtent = Math.Max(listBox.HorizontalExtent, (int)(layoutRectangle.Left + layoutRectangle.Width));
