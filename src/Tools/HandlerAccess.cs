@@ -95,9 +95,8 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.Tools
             if (torneTecNodeId != null)
             {
                 var signalInstanceId = GlobalAccessor.BDASHelper.KMatrixIdAccessor.GetValue(signalInstanceHandler.SignalInstance);
-                // The port id comes from the bus-configuration accessor here, while the frame
-                // overload reads it through the K-matrix accessor.
-                var ecuPortId = GlobalAccessor.BDASHelper.BusCfgIdAccessor.GetValue(signalInstanceHandler.ParentFrameHandler.ECUPort);
+                // The port id is read through the K-matrix accessor, as in the frame overload.
+                var ecuPortId = GlobalAccessor.BDASHelper.KMatrixIdAccessor.GetValue(signalInstanceHandler.ParentFrameHandler.ECUPort);
                 switch (mode)
                 {
                     case EConfigurationMode.Monitoring:
