@@ -101,6 +101,7 @@ namespace torneTec.FlexRayMM.GUI.Controls.FileDialogAddOn
             this.cb_SchemaValidation.Enabled = false;
             // The flag is reset on every file change, so a checkbox ticked for an earlier file
             // does not carry over; the checkbox stays disabled until HandleFileInfo enables it.
+            this.cb_SchemaValidation.Checked = false;
             m_ConfigurationManager.SchemaValidation = false;
             this.l_Format.Text = "not supported";
             this.l_Version.Text = "not supported";
