@@ -114,11 +114,10 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic.Task
 
             foreach (IObjectBase port in GlobalAccessor.BDASHelper.BusCfgCommunicationTaskIfc.Relations.IsParentOfBusCfgAbstractPort.Children(Task))
             {
-                // First() throws if a port has no parent channel, so every port of the task must
-                // belong to a channel.
-                IObjectBase channel = GlobalAccessor.BDASHelper.BusCfgAbstractPortIfc.Relations.IsChildOfBusCfgChannel.Children(port).First();
+                // A port not yet linked to a channel is skipped.
+                IObjectBase channel = GlobalAccessor.BDASHelper.BusCfgAbstractPortIfc.Relations.IsChildOfBusCfgChannel.Children(port).FirstOrDefault();
 
-                if (!resultList.Contains(channel))
+                if (channel != null && !resultList.Contains(channel))
                 {
                     resultList.Add(channel);
                     if (resultList.Count > 1)
