@@ -37,9 +37,13 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic
             var busCfgClusters = GlobalAccessor.BDASHelper.BusCfgRoot.Relations.IsParentOfBusCfgCluster.Children(GlobalAccessor.BDASHelper.BusCfgRoot.TopNodes.First());
             if (busCfgClusters.Any())
             {
-                // Only the first ECU of the first cluster is used. First() throws
-                // InvalidOperationException if that cluster has no ECU.
-                var busCfgEcu = GlobalAccessor.BDASHelper.BusCfgClusterIfc.Relations.IsParentOfBusCfgECU.Children(busCfgClusters.First()).First();
+                // Only the first ECU of the first cluster is used; a cluster without an ECU
+                // yields no children.
+                var busCfgEcu = GlobalAccessor.BDASHelper.BusCfgClusterIfc.Relations.IsParentOfBusCfgECU.Children(busCfgClusters.First()).FirstOrDefault();
+                if (busCfgEcu == null)
+                {
+                    return;
+                }
                 var projectSettings = GlobalAccessor.ProjectSettings;
                 var ecuMemberships = GlobalAccessor.BDASHelper.BusCfgProjectSettings.Relations.IsParentOfBusCfgECUMembership.Children(projectSettings);
                 foreach (var abstractPort in GlobalAccessor.BDASHelper.BusCfgEcuIfc.Relations.IsParentOfBusCfgAbstractPort.Children(busCfgEcu))

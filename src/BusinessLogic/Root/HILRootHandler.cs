@@ -68,8 +68,12 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic.Root
                 if (clusters.Any())
                 {
 
-                    // First() throws if the cluster has no ECU container.
-                    IObjectBase ecus = GlobalAccessor.BDASHelper.BusCfgClusterIfc.Relations.IsParentOfBusCfgECU.Children(clusters.First()).First();
+                    // A cluster without an ECU yields no children.
+                    IObjectBase ecus = GlobalAccessor.BDASHelper.BusCfgClusterIfc.Relations.IsParentOfBusCfgECU.Children(clusters.First()).FirstOrDefault();
+                    if (ecus == null)
+                    {
+                        return;
+                    }
 
                     IObjectBase settings = GlobalAccessor.ProjectSettings;
 
