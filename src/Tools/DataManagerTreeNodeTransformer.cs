@@ -435,8 +435,8 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.Tools
                             && GlobalAccessor.BDASHelper.BusCfgData.Entities.Element.ContainsEntity(GlobalAccessor.BDASHelper.BusCfgIdAccessor.GetValue(frameHandler.HilPort)))
                         {
                             // Existence is checked on the HIL port, but the id passed on is that
-                            // of the ECU port.
-                            RemoveFrame(torneTecNodeId, hilFrameId, GlobalAccessor.BDASHelper.BusCfgIdAccessor.GetValue(frameHandler.ECUPort));
+                            // of the ECU port, read through the K-matrix accessor.
+                            RemoveFrame(torneTecNodeId, hilFrameId, GlobalAccessor.BDASHelper.KMatrixIdAccessor.GetValue(frameHandler.ECUPort));
                             removed = true;
                         }
                     }
@@ -448,7 +448,7 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.Tools
                     if (GlobalAccessor.BDASHelper.BusCfgData.Entities.Element.ContainsEntity(hilSignalInstanceId)
                         && GlobalAccessor.BDASHelper.BusCfgData.Entities.Element.ContainsEntity(GlobalAccessor.BDASHelper.BusCfgIdAccessor.GetValue(signalInstanceHandler.HilPort)))
                     {
-                        RemoveSignal(torneTecNodeId, hilSignalInstanceId, GlobalAccessor.BDASHelper.BusCfgIdAccessor.GetValue(signalInstanceHandler.ParentFrameHandler.ECUPort));
+                        RemoveSignal(torneTecNodeId, hilSignalInstanceId, GlobalAccessor.BDASHelper.KMatrixIdAccessor.GetValue(signalInstanceHandler.ParentFrameHandler.ECUPort));
                         removed = true;
                     }
                 }
