@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using torneTec.Common.Foundation.BasicDataStructureInterfaces;
 
 namespace TorneTec.Hbc.Data
 {
@@ -23,7 +24,7 @@ namespace TorneTec.Hbc.Data
     }
 
     /// <summary>Reads the objects linked to an object under the relation <see cref="Name"/>.</summary>
-    public class Relation
+    public class Relation : IForest<IObjectBase>
     {
         public Relation(string name) { Name = name; }
         public string Name { get; }

@@ -226,6 +226,16 @@ namespace FlexRayConfigurationTool.Tests
                     readStatus("BrakeActive");
                     Assert.False((bool)readStatus("BrakePressure").GetValue(grid.SelectedObjects.Single()));
 
+                    // The ECU's controller membership lists NONE and a number per control unit of its cluster.
+                    Select(view, view.ConfigurationTreeView, transformer.SimulationRootElement.Children.Single());
+                    GridItem root = grid.PropertyGrid.SelectedGridItem;
+                    while (root.Parent != null)
+                    {
+                        root = root.Parent;
+                    }
+                    GridItem membership = root.GridItems.Cast<GridItem>().SelectMany(c => c.GridItems.Cast<GridItem>()).First(i => i.PropertyDescriptor?.Name == "TXControllerMembership");
+                    Assert.Equal(new[] { "NONE", "1", "2", "3" }, membership.PropertyDescriptor.Converter.GetStandardValues((ITypeDescriptorContext)membership).Cast<string>());
+
                     // A task: its name (checked) and its timing (through the timing editor, checked).
                     MainFormFixture.Call(taskView, "CreateStaticComTaskMenuItem_Click", null, EventArgs.Empty);
                     IFilterTreeNode task = transformer.TaskRootElement.Children.Last();
