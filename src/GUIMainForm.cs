@@ -444,7 +444,7 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign
             this.FIBEXFileListMenu.Add(text);
             // The recent-file list is saved to user settings right away and rebound to the menus.
             torneTec.FlexRayMM.GUI.InternalDesign.Properties.Settings.Default.Save();
-            this.ResyncFileLisztEntries();
+            this.ResyncFileListEntries();
         }
         
         /// <summary>
@@ -456,7 +456,7 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign
            
             this.ProjectFileListMenu.Add(text);
             torneTec.FlexRayMM.GUI.InternalDesign.Properties.Settings.Default.Save();
-            this.ResyncFileLisztEntries();
+            this.ResyncFileListEntries();
 
             
         }
@@ -1140,17 +1140,17 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign
             }
             else
             {
-                string path2 = this.GetFilePathFromCommandLine(@".xml");
-                if (path2 != null)
+                string fibexFilePath = this.GetFilePathFromCommandLine(@".xml");
+                if (fibexFilePath != null)
                 {
-                    if (!File.Exists(path2))
+                    if (!File.Exists(fibexFilePath))
                     {
-                        SendMessage(MessageIDList.M_SET_FILE_DIALOG_ERROR, MessagePriority.ERROR, path2);
+                        SendMessage(MessageIDList.M_SET_FILE_DIALOG_ERROR, MessagePriority.ERROR, fibexFilePath);
                         Environment.ExitCode = -1;
                     }
                     else
                     {
-                        this.ImportFIBEX(path2);
+                        this.ImportFIBEX(fibexFilePath);
                         useCommandLine = true;
                     }
                 }
@@ -1160,9 +1160,9 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign
         /// <summary>
         /// Gets the path from the command line depending on the given suffix.
         /// </summary>
-        /// <param name="filePrefix">Suffix is corresponding to the type of the data.</param>
+        /// <param name="fileSuffix">Suffix is corresponding to the type of the data.</param>
         /// <returns>Path as string if exists, otherwise null.</returns>
-        public string GetFilePathFromCommandLine(string filePrefix)
+        public string GetFilePathFromCommandLine(string fileSuffix)
         {
             string[] commandLine = Environment.GetCommandLineArgs();
 
@@ -1170,7 +1170,7 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign
             // argument with the suffix wins, and any later ones are ignored.
             for (int i = 1; i < commandLine.Length; i++)
             {
-                if (commandLine[i].ToLowerInvariant().EndsWith(filePrefix))
+                if (commandLine[i].ToLowerInvariant().EndsWith(fileSuffix))
                 {
                     string path = commandLine[i];
                     // A relative path is resolved against the current directory, so "a\b.prj"
@@ -1321,11 +1321,11 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign
             {
                 torneTec.FlexRayMM.GUI.InternalDesign.Properties.Settings.Default.FIBEXFileList = new StringCollection();
             }
-            ResyncFileLisztEntries();
+            ResyncFileListEntries();
             
         }
 
-        private void ResyncFileLisztEntries()
+        private void ResyncFileListEntries()
         {
             this.ProjectFileListMenu.Files = torneTec.FlexRayMM.GUI.InternalDesign.Properties.Settings.Default.ProjectFileList;
             this.FIBEXFileListMenu.Files = torneTec.FlexRayMM.GUI.InternalDesign.Properties.Settings.Default.FIBEXFileList;

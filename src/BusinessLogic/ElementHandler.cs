@@ -362,31 +362,31 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic
             // Reports at most one change per call, checking drag state, then name, then image key.
             // It returns after the first difference, so the values not yet compared keep their old
             // snapshot and are picked up on later calls.
-            bool oldDragable = this.Dragable;
+            bool currentDragable = this.Dragable;
             // Dragable contains all informations to update the gui if needed 
-            if (this.OldDragable != oldDragable)
+            if (this.OldDragable != currentDragable)
             {
-                this.OldDragable = oldDragable;
-                this.OnDragableChanged(oldDragable);
+                this.OldDragable = currentDragable;
+                this.OnDragableChanged(currentDragable);
                 return;
             }
 
             // Name is expected to be non-null, because it is stored in OldName and used as the
             // Equals target on the next call.
-            string oldName = this.Name;
+            string currentName = this.Name;
             // Name contains all informations to update the gui if needed 
-            if (!this.OldName.Equals(oldName))
+            if (!this.OldName.Equals(currentName))
             {
-                this.OldName = oldName;
+                this.OldName = currentName;
                 this.OnNameChanged();
                 return;
             }
 
-            string oldIK = this.ImageKey;
+            string currentImageKey = this.ImageKey;
             // ImageKey contains all informations to update the gui if needed 
-            if (!this.OldImageKey.Equals(oldIK))
+            if (!this.OldImageKey.Equals(currentImageKey))
             {
-                this.OldImageKey = oldIK;
+                this.OldImageKey = currentImageKey;
                 OnContentChanged();
             }
         }

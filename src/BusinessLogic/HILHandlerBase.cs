@@ -240,14 +240,14 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic
         {
             // By default the frame's out-ports are searched. When this handler's port is a BusCfg
             // in-port, in-ports are searched instead, so the two lists are never mixed.
-            IEnumerable<IObjectBase> inPorts = GlobalAccessor.BDASHelper.BusCfgFrameIfc.Relations.IsChildOfBusCfgOutPort.Children(HilFrame);
-            // add inPorts, if hilPort is inPort (element or port)
+            IEnumerable<IObjectBase> ports = GlobalAccessor.BDASHelper.BusCfgFrameIfc.Relations.IsChildOfBusCfgOutPort.Children(HilFrame);
+            // the in-ports instead, if hilPort is inPort (element or port)
             if (GlobalAccessor.BDASHelper.BusCfgInPortIfc.CanHandleEntity(HilPort))
             {
-                inPorts = GlobalAccessor.BDASHelper.BusCfgFrameIfc.Relations.IsChildOfBusCfgInPort.Children(HilFrame);
+                ports = GlobalAccessor.BDASHelper.BusCfgFrameIfc.Relations.IsChildOfBusCfgInPort.Children(HilFrame);
             }
 
-            foreach (IObjectBase port in inPorts)
+            foreach (IObjectBase port in ports)
             {
                 // if port is HILPort get ECUPort
                 IObjectBase p_ECUPort = null;
@@ -483,8 +483,8 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic
         public bool IsDynamic()
         {
           // Unlike the image key, this throws when the frame has no ECU frame reference.
-          IObjectBase frameInterface = GlobalAccessor.BDASHelper.BusCfgFrameIfc.Relations.ECUFrameRef.Children(HilFrame).First();
-          return FrameParameterProvider.IsDynamicFrame(frameInterface, Channel);
+          IObjectBase ecuFrame = GlobalAccessor.BDASHelper.BusCfgFrameIfc.Relations.ECUFrameRef.Children(HilFrame).First();
+          return FrameParameterProvider.IsDynamicFrame(ecuFrame, Channel);
         }
 
         /// <summary>
@@ -596,11 +596,11 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic
                 // clusters shows per cluster only its local controllers.
                 if (ControllerIsInBranch(tmpController))
                 {
-                    string commController = GlobalAccessor.BDASHelper.KMatrixIdAccessor.GetValue(tmpController);
+                    string controllerId = GlobalAccessor.BDASHelper.KMatrixIdAccessor.GetValue(tmpController);
                     Controller.ControllerHandler commControllerHdl;
-                    if (!TryGetChild(commController, out commControllerHdl))
+                    if (!TryGetChild(controllerId, out commControllerHdl))
                     {
-                        InsertChild(new torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic.Controller.ControllerHandler(tmpController), commController);
+                        InsertChild(new torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic.Controller.ControllerHandler(tmpController), controllerId);
                     }
                     else
                     {
@@ -608,7 +608,7 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic
                     }
 
                     // refresh the group related to tmpController
-                    KeyIsUpToDate(commController);
+                    KeyIsUpToDate(controllerId);
                 }
             }
         }

@@ -55,17 +55,17 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic
                     // The key combines the ECU ID with the simulation flag, e.g. "ECU1, True". The
                     // same ECU simulated and not simulated gives two separate nodes, and a changed
                     // flag produces a new key instead of updating the old node.
-                    string ecuID = string.Format("{0}, {1}", GlobalAccessor.BDASHelper.BusCfgIdAccessor.GetValue(ecuFromKMatrix), isBeingSimulated);
+                    string childKey = string.Format("{0}, {1}", GlobalAccessor.BDASHelper.BusCfgIdAccessor.GetValue(ecuFromKMatrix), isBeingSimulated);
 
                     HILECUHandler torneTecEcu;
-                    if (!TryGetChild(ecuID, out torneTecEcu))
+                    if (!TryGetChild(childKey, out torneTecEcu))
                     {
                         string kMatrixEcuId = GlobalAccessor.BDASHelper.KMatrixIdAccessor.GetValue(ecuFromKMatrix);
                         // SingleOrDefault passes null when no membership matches the K-matrix ECU
                         // ID, and throws if more than one matches.
                         InsertChild(new HILECUHandler(ecuFromKMatrix, isBeingSimulated, 
                             ecuMemberships.SingleOrDefault(x => GlobalAccessor.ParameterAccess.GetParameter<string>(x, GlobalAccessor.BDASHelper.BusCfgEcuMembershipIfc.Data.EcuID) == kMatrixEcuId)), 
-                            ecuID);
+                            childKey);
                     }
                     else
                     {
@@ -75,7 +75,7 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic
                     }
                     // Marks this key as current for this refresh, whether the child was just
                     // inserted or already existed.
-                    KeyIsUpToDate(ecuID);
+                    KeyIsUpToDate(childKey);
                 }
             }
         }

@@ -67,10 +67,10 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic
         {
             // Walks the BusCfg frames but reads the content type from the linked KMatrix frame,
             // because the type is stored in the KMatrix model.
-            foreach (IObjectBase cFamily in BDASHelper.BusCfgFrameIfc.TopNodes)
+            foreach (IObjectBase busCfgFrame in BDASHelper.BusCfgFrameIfc.TopNodes)
             {
                 // First() throws if a BusCfg frame has no ECU frame reference.
-                IObjectBase kmFrame = BDASHelper.BusCfgFrameIfc.Relations.ECUFrameRef.Children(cFamily).First();
+                IObjectBase kmFrame = BDASHelper.BusCfgFrameIfc.Relations.ECUFrameRef.Children(busCfgFrame).First();
                 var frameType = ParameterAccess.GetParameter<EFrameContentType?, EFrameContentType>(
                     kmFrame, BDASHelper.KMatrixFrameIfc.Data.FrameContentType);
                 // A frame with no content type compares unequal to both values and is skipped.

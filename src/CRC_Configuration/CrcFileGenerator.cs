@@ -348,10 +348,10 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.CRC_Configuration
     /// </summary>
     private static IEnumerable<IObjectBase> GetCrcSignalInstances(IObjectBase configFrame, bool isSending)
     {
-      IDataAccessor<bool?> parameterName = isSending ? GlobalAccessor.BDASHelper.BusCfgSignalInstanceIfc.Data.IsUsedForTXCRCCalculation : GlobalAccessor.BDASHelper.BusCfgSignalInstanceIfc.Data.IsUsedForRXCRCCalculation;
+      IDataAccessor<bool?> isUsedForCrcParameter = isSending ? GlobalAccessor.BDASHelper.BusCfgSignalInstanceIfc.Data.IsUsedForTXCRCCalculation : GlobalAccessor.BDASHelper.BusCfgSignalInstanceIfc.Data.IsUsedForRXCRCCalculation;
       foreach (IObjectBase configSignalInstance in GlobalAccessor.BDASHelper.BusCfgFrameIfc.Relations.IsParentOfBusCfgSignalInstance.Children(configFrame))
       {
-        bool? parameter = GlobalAccessor.ParameterAccess.GetParameter(configSignalInstance, parameterName);
+        bool? parameter = GlobalAccessor.ParameterAccess.GetParameter(configSignalInstance, isUsedForCrcParameter);
         bool isUsedForCrc = parameter ?? false;
         if (isUsedForCrc)
         {

@@ -235,7 +235,7 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.Controls
         /// <param name="projectPath"></param>
         /// <param name="configManager"></param>
         /// <param name="mmp"></param>
-        /// <param name="accessProvider"></param>
+        /// <param name="progressProvider"></param>
         /// <param name="pAccess"></param>
         public ProjectSettingsDialog(ProjectComponentsContainer projectComponentsContainer,
                                      DataManagerTreeNodeTransformer dataTransformer,
@@ -246,7 +246,7 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.Controls
                                      string projectPath,
                                      IFlexRayConfigurationManager configManager,
                                      IMessageManagerMessageProvider mmp,
-                                     IProgressProvider accessProvider,
+                                     IProgressProvider progressProvider,
                                      IParameterAccess pAccess)
         {
             InitializeComponent();
@@ -272,7 +272,7 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.Controls
             this.hardware_panel.Dock = DockStyle.Fill;
             tp_Hardware.Controls.Add(hardware_panel);
 
-            generators_panel = new Generators_Panel(this, projectComponentsContainer, projectName, projectPath, configManager, pcc.GeneratorsManager, mmp, accessProvider);
+            generators_panel = new Generators_Panel(this, projectComponentsContainer, projectName, projectPath, configManager, pcc.GeneratorsManager, mmp, progressProvider);
             // When the generator output path changes, the CRC panel rebases its relative paths
             // from the old value to the new one.
             generators_panel.AbsolutePathHasChanged += generators_panel_AbsolutePathHasChanged;

@@ -575,13 +575,13 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.Tools
                     return false;
             }
             
-            var IHilSignalInstanceHandler = Element as IHILSignalInstanceHandler;
+            var hilSignalInstanceHandler = Element as IHILSignalInstanceHandler;
 
-            if (IHilSignalInstanceHandler != null)
+            if (hilSignalInstanceHandler != null)
             {
                 // Signal instances are leaves; any other node is judged by its descendants, and
                 // having none gives false.
-                return !IHilSignalInstanceHandler.IsInTask();
+                return !hilSignalInstanceHandler.IsInTask();
             }
             
             foreach (var childElement in Element.Children)

@@ -203,26 +203,26 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic.Channel
 		{
 			// Signal instances exist only on some frames; with none, the frame's own port
 			// relations are checked in the else branch.
-			IEnumerable<IObjectBase> portThatMayConnect = from p in GlobalAccessor.BDASHelper.KMatrixFrameIfc.Relations.IsParentOfKMatrixSignalInstance.Children(frame) select p;
+			IEnumerable<IObjectBase> signalInstances = from p in GlobalAccessor.BDASHelper.KMatrixFrameIfc.Relations.IsParentOfKMatrixSignalInstance.Children(frame) select p;
 
-			if (portThatMayConnect.Any())
+			if (signalInstances.Any())
 			{
 				//find connecting ports
-				foreach (var p in portThatMayConnect)
+				foreach (var p in signalInstances)
 				{
-					IEnumerable<IObjectBase> signalInstances;
+					IEnumerable<IObjectBase> connectingPorts;
 					// The direction of the given port decides whether the in-port or the out-port
 					// relation is followed, so both sides of a connection are read consistently.
 					if (GlobalAccessor.BDASHelper.IsKMatrixInPort(port))
 					{
 						//find out, where we are in the connection
-						signalInstances = from s in GlobalAccessor.BDASHelper.KMatrixSignalInstanceIfc.Relations.IsChildOfKMatrixInPort.Children(p) select s;
+						connectingPorts = from s in GlobalAccessor.BDASHelper.KMatrixSignalInstanceIfc.Relations.IsChildOfKMatrixInPort.Children(p) select s;
 					}
 					else
 					{
-						signalInstances = from s in GlobalAccessor.BDASHelper.KMatrixSignalInstanceIfc.Relations.IsChildOfKMatrixOutPort.Children(p) select s;
+						connectingPorts = from s in GlobalAccessor.BDASHelper.KMatrixSignalInstanceIfc.Relations.IsChildOfKMatrixOutPort.Children(p) select s;
 					}
-					if (IsPortChildConnectedWithBothChannels(signalInstances, controller))
+					if (IsPortChildConnectedWithBothChannels(connectingPorts, controller))
 					{
 						return true;
 					}

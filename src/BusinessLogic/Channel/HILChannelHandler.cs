@@ -158,7 +158,7 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic.Channel
         /// <summary>
         /// Returns the ports that the signal instance or frame is a child of.
         /// </summary>
-        private static IEnumerable<IObjectBase> GetElements(IObjectBase portChild)
+        private static IEnumerable<IObjectBase> GetParentPorts(IObjectBase portChild)
         {
             if (BDASHelper.BusCfgSignalInstanceIfc.CanHandleEntity(portChild))
             {
@@ -173,9 +173,9 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic.Channel
             // out-port relation.
             var relation = BDASHelper.IsBusCfgInPort(port) ? BDASHelper.BusCfgInPortIfc.Relations.RelatedHILInPortOnTheSecondChannel : BDASHelper.BusCfgOutPortIfc.Relations.RelatedHILOutPortOnTheSecondChannel;
 
-            var relatedPortChild = GetElements(portChild);
+            var parentPorts = GetParentPorts(portChild);
 
-            foreach (var item in relatedPortChild)
+            foreach (var item in parentPorts)
             {
                 // A candidate port must belong to the same ECU object, have the same simulated
                 // flag and have a related port on the second channel.

@@ -90,17 +90,17 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic.Controller
             if (numberOfChannels == 2)
             {
                 // The empty key is reserved for the combined entry and carries a null channel.
-                string testChannelId = string.Empty;
-                ChannelHandler testChannelHandler;
-                if (!TryGetChild(testChannelId, out testChannelHandler))
+                string logicalChannelKey = string.Empty;
+                ChannelHandler logicalChannelHandler;
+                if (!TryGetChild(logicalChannelKey, out logicalChannelHandler))
                 {
-                    InsertChild(new ChannelHandler(null, Controller), testChannelId);
+                    InsertChild(new ChannelHandler(null, Controller), logicalChannelKey);
                 }
                 else
                 {
-                    testChannelHandler.Set(null, Controller);
+                    logicalChannelHandler.Set(null, Controller);
                 }
-                KeyIsUpToDate(testChannelId);
+                KeyIsUpToDate(logicalChannelKey);
             }
 
         }

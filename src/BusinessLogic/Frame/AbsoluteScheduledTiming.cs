@@ -150,18 +150,18 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic.Frame
 		{
 			get
             {
-                Object cycleRepetition = null;
+                Object pduPosition = null;
                 try
                 {
                     // A failed read leaves the result null, which IsBrowsable uses to hide the row
                     // and CompareTo uses to skip the PDU step.
-                    cycleRepetition = ParameterAccess.GetParameter<ushort?>( ECUElement, TimimgData.PDUPosition );
+                    pduPosition = ParameterAccess.GetParameter<ushort?>( ECUElement, TimimgData.PDUPosition );
                 }
                 catch
                 {
                     // Ignore the exception, because the PDUPosition is only available on newer FIBEX-files (newer than FIBEX V1.0).
                 }
-                return cycleRepetition;
+                return pduPosition;
             }
 		}
 

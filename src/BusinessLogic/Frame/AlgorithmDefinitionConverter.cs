@@ -119,10 +119,10 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic.Frame
             {
                 IEnumerable<IObjectBase> list = Helper.AlgorithmListAccessor();
                 // SingleOrDefault throws if two algorithms share the name.
-                IObjectBase index = list.SingleOrDefault(x => GlobalAccessor.ParameterAccess.GetParameter<string>(x, AlgotithmData.Name) == name);
-                if (index != null)
+                IObjectBase algorithm = list.SingleOrDefault(x => GlobalAccessor.ParameterAccess.GetParameter<string>(x, AlgotithmData.Name) == name);
+                if (algorithm != null)
                 {
-                    return GlobalAccessor.ParameterAccess.GetParameter<int?>(index, AlgotithmData.Index);
+                    return GlobalAccessor.ParameterAccess.GetParameter<int?>(algorithm, AlgotithmData.Index);
                 }
                 else
                 {
@@ -160,10 +160,10 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic.Frame
             {
                 IEnumerable<IObjectBase> list = Helper.AlgorithmListAccessor();
                 // SingleOrDefault throws if two algorithms share the index.
-                IObjectBase name = list.SingleOrDefault(x => GlobalAccessor.ParameterAccess.GetParameter<int?>(x, AlgotithmData.Index) == index);
-                if (name != null)
+                IObjectBase algorithm = list.SingleOrDefault(x => GlobalAccessor.ParameterAccess.GetParameter<int?>(x, AlgotithmData.Index) == index);
+                if (algorithm != null)
                 {
-                    return GlobalAccessor.ParameterAccess.GetParameter<string>(name, AlgotithmData.Name);
+                    return GlobalAccessor.ParameterAccess.GetParameter<string>(algorithm, AlgotithmData.Name);
                 }
                 else
                 {

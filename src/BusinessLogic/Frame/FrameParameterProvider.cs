@@ -159,11 +159,11 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic.Frame
 
                 // Exactly one sending unit is shown here. Two or more are shown by
                 // SendECUsShortName instead, so the two properties never both show.
-                IList<IObjectBase> outPorts = GetSendingECUs(ECUElement);
+                IList<IObjectBase> sendingECUs = GetSendingECUs(ECUElement);
 
-                if (outPorts.Count == 1)
+                if (sendingECUs.Count == 1)
                 {
-                    sendECUShortName = GlobalAccessor.BDASHelper.BusCfgShortNameAccessor.GetValue(outPorts.First());
+                    sendECUShortName = GlobalAccessor.BDASHelper.BusCfgShortNameAccessor.GetValue(sendingECUs.First());
                 }
 
                 return sendECUShortName;
@@ -177,13 +177,13 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic.Frame
         {
             get 
             {
-                IList<IObjectBase> outPorts = GetSendingECUs(ECUElement);
-                if (outPorts.Count > 1)
+                IList<IObjectBase> sendingECUs = GetSendingECUs(ECUElement);
+                if (sendingECUs.Count > 1)
                 {
                     List<string> ecuShortNames = new List<string>(); 
-                    foreach (IObjectBase outport in outPorts)
+                    foreach (IObjectBase sendingECU in sendingECUs)
                     {
-                        string shortName = GlobalAccessor.BDASHelper.BusCfgShortNameAccessor.GetValue(outport);
+                        string shortName = GlobalAccessor.BDASHelper.BusCfgShortNameAccessor.GetValue(sendingECU);
                         ecuShortNames.Add(shortName);
                     }
 

@@ -24,10 +24,10 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic.Frame
     public override TypeConverter.StandardValuesCollection GetStandardValues(ITypeDescriptorContext context)
     {
       // Instances of any other type fall back to the UInt32Converter defaults.
-      HILFrameParameterProvider fbpm = context.Instance as HILFrameParameterProvider;
-      if (fbpm != null)
+      HILFrameParameterProvider frameParameterProvider = context.Instance as HILFrameParameterProvider;
+      if (frameParameterProvider != null)
       {
-        List<IList<uint>> switchcodes = fbpm.GetSwitchCodes();
+        List<IList<uint>> switchcodes = frameParameterProvider.GetSwitchCodes();
         List<uint> retval = new List<uint>();
         // DefaultCyclicSwitchCode reads list 1 and every other property reads list 0, so
         // GetSwitchCodes must return at least two lists.

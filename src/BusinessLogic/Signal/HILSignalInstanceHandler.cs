@@ -232,8 +232,8 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic.Signal
         {
             // Unlike GetNameInternal, First() here throws InvalidOperationException when the
             // instance has no BusCfgSignal parent or that parent has no ECU signal.
-            IObjectBase hilFrame = GlobalAccessor.BDASHelper.BusCfgSignalInstanceIfc.Relations.IsChildOfBusCfgSignal.Children(hilSignalInstance).First();
-            IObjectBase signal = GlobalAccessor.BDASHelper.BusCfgSignalIfc.Relations.ECUSignalRef.Children(hilFrame).First();
+            IObjectBase hilSignal = GlobalAccessor.BDASHelper.BusCfgSignalInstanceIfc.Relations.IsChildOfBusCfgSignal.Children(hilSignalInstance).First();
+            IObjectBase signal = GlobalAccessor.BDASHelper.BusCfgSignalIfc.Relations.ECUSignalRef.Children(hilSignal).First();
 
             // Instances with equal keys fall into one display group. The booleans print as
             // True/False, e.g. "<signal id>, True, False, <ecu id>, False".

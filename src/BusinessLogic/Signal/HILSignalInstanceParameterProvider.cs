@@ -112,7 +112,7 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic.Signal
 
         [Category("Configurable")]
         [Browsable(true)]
-        public string SignalUpdateBit { get { var temp = ParameterAccess.GetParameter< short?, short >(ECUElement, g.BDASHelper.KMatrixSignalInstanceIfc.Data.UpdateBitPosition); return temp != -1 ? temp.ToString() : Strings.NotDefined; } }
+        public string SignalUpdateBit { get { var updateBitPosition = ParameterAccess.GetParameter< short?, short >(ECUElement, g.BDASHelper.KMatrixSignalInstanceIfc.Data.UpdateBitPosition); return updateBitPosition != -1 ? updateBitPosition.ToString() : Strings.NotDefined; } }
 
         [DefaultValue(true)]
         [Category("Configurable")]
@@ -219,11 +219,11 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic.Signal
 
         protected override bool IsBrowsable(PropertyDescriptor PD)
         {
-            var test = (PD.Attributes[typeof(DirectionBrowsableAttribute)] as DirectionBrowsableAttribute);
+            var directionBrowsable = (PD.Attributes[typeof(DirectionBrowsableAttribute)] as DirectionBrowsableAttribute);
             // A property carrying DirectionBrowsable is shown only when the port direction matches
             // its flag: true means shown for an out port, false for an in port; properties without
             // it fall back to the base rule.
-            return test != null ? IsSending == test.BrowsableIfSending : base.IsBrowsable(PD);
+            return directionBrowsable != null ? IsSending == directionBrowsable.BrowsableIfSending : base.IsBrowsable(PD);
         }
         
         

@@ -50,18 +50,18 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic.SubFrame
       foreach (KeyValuePair<IObjectBase, IObjectBase> el in ((HILFrameHandler)Parent).HilSignalInstancesUnderFrame)
       {
         IObjectBase hilSignalInstance = el.Key;
-        IObjectBase kMatrixSignalInstance = el.Value;
+        IObjectBase hilPort = el.Value;
         if (IsHILSignalInstanceUnderSubFrame(hilSignalInstance))
         {
           string signalInstanceKey = GlobalAccessor.BDASHelper.BusCfgIdAccessor.GetValue(hilSignalInstance) + ", " + HILSignalInstanceHandler.GetGroupID(hilSignalInstance, ParentFrameHandler,  IsSimulated);
           HILSignalInstanceHandler signalHandler;
           if (!TryGetChild(signalInstanceKey, out signalHandler))
           {
-            InsertChild(new HILSignalInstanceHandler(hilSignalInstance, kMatrixSignalInstance, (HILFrameHandler)Parent), signalInstanceKey);
+            InsertChild(new HILSignalInstanceHandler(hilSignalInstance, hilPort, (HILFrameHandler)Parent), signalInstanceKey);
           }
           else
           {
-            signalHandler.Set(hilSignalInstance, kMatrixSignalInstance, (HILFrameHandler)Parent);
+            signalHandler.Set(hilSignalInstance, hilPort, (HILFrameHandler)Parent);
           }
 
 
@@ -74,8 +74,8 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic.SubFrame
     {
       // Each HIL signal instance must have a referenced ECU signal instance, otherwise First
       // throws.
-      IObjectBase busConfigSignalInstance = GlobalAccessor.BDASHelper.BusCfgSignalInstanceIfc.Relations.ECUSignalInstanceRef.Children(HILSigInst).First();
-      return GlobalAccessor.BDASHelper.KMatrixSignalInstanceIfc.Relations.IsChildOfKMatrixSubFrame.Children(busConfigSignalInstance).Contains(SubFrame);
+      IObjectBase ecuSignalInstance = GlobalAccessor.BDASHelper.BusCfgSignalInstanceIfc.Relations.ECUSignalInstanceRef.Children(HILSigInst).First();
+      return GlobalAccessor.BDASHelper.KMatrixSignalInstanceIfc.Relations.IsChildOfKMatrixSubFrame.Children(ecuSignalInstance).Contains(SubFrame);
     }
 
     #endregion

@@ -89,17 +89,17 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic.Task
             // all channels together.
             if (num > 1)
             {
-                string testChannelId = string.Empty;
-                HILChannelHandler testChannelHandler;
-                if (!TryGetChild(testChannelId, out testChannelHandler))
+                string logicalChannelKey = string.Empty;
+                HILChannelHandler logicalChannelHandler;
+                if (!TryGetChild(logicalChannelKey, out logicalChannelHandler))
                 {
-                    InsertChild(new HILChannelHandler(true, IsHILPortConnectedWithTask, Task), testChannelId);
+                    InsertChild(new HILChannelHandler(true, IsHILPortConnectedWithTask, Task), logicalChannelKey);
                 }
                 else
                 {
-                    testChannelHandler.Set(true, null, Task);
+                    logicalChannelHandler.Set(true, null, Task);
                 }
-                KeyIsUpToDate(testChannelId);
+                KeyIsUpToDate(logicalChannelKey);
             }
         }
 

@@ -29,22 +29,22 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic.Task
         protected override void CreateNewChildren()
         {
             // Relations of the bus configuration root
-            IEnumerable<IObjectBase> vObjectBase = BDASHelper.BusCfgRoot.Relations.IsParentOfBusCfgCluster.Children(BDASHelper.BusCfgRoot.TopNodes.FirstOrDefault());
+            IEnumerable<IObjectBase> clusters = BDASHelper.BusCfgRoot.Relations.IsParentOfBusCfgCluster.Children(BDASHelper.BusCfgRoot.TopNodes.FirstOrDefault());
 
-            if (vObjectBase.Any())
+            if (clusters.Any())
             {
                 // Relations of the busconfiguration cluster
-                IObjectBase singleObjectBase = BDASHelper.BusCfgClusterIfc.Relations.IsParentOfBusCfgECU.Children(vObjectBase.First()).FirstOrDefault();
-                if (singleObjectBase == null)
+                IObjectBase ecu = BDASHelper.BusCfgClusterIfc.Relations.IsParentOfBusCfgECU.Children(clusters.First()).FirstOrDefault();
+                if (ecu == null)
                 {
                     return;
                 }
-                IEnumerable<IObjectBase> childsOfobjectBase;
+                IEnumerable<IObjectBase> tasks;
                 string strKeyBusCfgID;
                 TaskHandler tempTaskHandler;
 
-                childsOfobjectBase = BDASHelper.BusCfgEcuIfc.Relations.IsParentOfBusCfgApplicationTask.Children(singleObjectBase);
-                foreach (IObjectBase element in childsOfobjectBase)   // each taskhandler as a taskchild
+                tasks = BDASHelper.BusCfgEcuIfc.Relations.IsParentOfBusCfgApplicationTask.Children(ecu);
+                foreach (IObjectBase element in tasks)   // each taskhandler as a taskchild
                 {
                     strKeyBusCfgID = BDASHelper.BusCfgIdAccessor.GetValue(element);
 
@@ -62,8 +62,8 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic.Task
                     this.KeyIsUpToDate(strKeyBusCfgID);
                 }
 
-                childsOfobjectBase = BDASHelper.BusCfgEcuIfc.Relations.IsParentOfBusCfgCommunicationTask.Children(singleObjectBase);
-                foreach (IObjectBase element in childsOfobjectBase)   // each comtask as a taskhandler child
+                tasks = BDASHelper.BusCfgEcuIfc.Relations.IsParentOfBusCfgCommunicationTask.Children(ecu);
+                foreach (IObjectBase element in tasks)   // each comtask as a taskhandler child
                 {
                     strKeyBusCfgID = BDASHelper.BusCfgIdAccessor.GetValue(element);
 
@@ -80,8 +80,8 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic.Task
                     this.KeyIsUpToDate(strKeyBusCfgID);
                 }
 
-                childsOfobjectBase = BDASHelper.BusCfgEcuIfc.Relations.IsParentOfBusCfgGroundStateTask.Children(singleObjectBase);
-                foreach (IObjectBase element in childsOfobjectBase)
+                tasks = BDASHelper.BusCfgEcuIfc.Relations.IsParentOfBusCfgGroundStateTask.Children(ecu);
+                foreach (IObjectBase element in tasks)
                 {
                     strKeyBusCfgID = BDASHelper.BusCfgIdAccessor.GetValue(element);
 

@@ -124,11 +124,11 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.Controls.ProjectSettings
             listBox3.Items.Clear();
             listBox3.HorizontalExtent = 0;
 
-            string selectedProcessorBoards = listBox1.SelectedItem as string;
+            string selectedProcessorBoard = listBox1.SelectedItem as string;
             string selectedIOBoard = listBox2.SelectedItem as string;
-            if (selectedProcessorBoards != null && selectedIOBoard != null)
+            if (selectedProcessorBoard != null && selectedIOBoard != null)
             {
-                FillListBox(listBox3, Hardware.GetAvailableControllerModules(selectedProcessorBoards, selectedIOBoard), Hardware.UsedControllerModule);
+                FillListBox(listBox3, Hardware.GetAvailableControllerModules(selectedProcessorBoard, selectedIOBoard), Hardware.UsedControllerModule);
             }
         }
 
