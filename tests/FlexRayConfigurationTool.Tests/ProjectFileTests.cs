@@ -179,20 +179,20 @@ namespace FlexRayConfigurationTool.Tests
             {
                 using (GUIMainForm form = MainFormFixture.Create())
                 {
-                    foreach (object[] name in ProjectNames)
+                    foreach (object[] projectCase in ProjectNames)
                     {
-                        string project = Path.Combine(Path.GetTempPath(), name[0] + ".prj");
+                        string project = Path.Combine(Path.GetTempPath(), projectCase[0] + ".prj");
                         try
                         {
-                            if ((bool)name[1])
+                            if ((bool)projectCase[1])
                             {
                                 File.WriteAllText(project, "");
                             }
                             Messages(form).ClearAllMessages();
                             // As the command line checks it (the open dialog's FileOk makes the same check on the name).
-                            Assert.Equal(name[2] == null, (bool)MainFormFixture.Call(form, "ProjectFileNameExistsAndIsAnsiC", project, false));
-                            Assert.Equal(name[2] == null ? 0 : -1, Environment.ExitCode);
-                            Assert.Equal(Convert.ToString(name[2]), string.Join(",", Messages(form).AllMessages.Select(m => ((torneTec.FlexRayMM.MessageManager.Message)m).Id)));
+                            Assert.Equal(projectCase[2] == null, (bool)MainFormFixture.Call(form, "ProjectFileNameExistsAndIsAnsiC", project, false));
+                            Assert.Equal(projectCase[2] == null ? 0 : -1, Environment.ExitCode);
+                            Assert.Equal(Convert.ToString(projectCase[2]), string.Join(",", Messages(form).AllMessages.Select(m => ((torneTec.FlexRayMM.MessageManager.Message)m).Id)));
                         }
                         finally
                         {
