@@ -21,7 +21,6 @@ using torneTec.FlexRayMM.ProjectManager.Interfaces;
 using torneTec.FlexRayMM.GeneratorsManager.Interfaces;
 using torneTec.FlexRayMM.FlexRayDataModel.Interfaces;
 using torneTec.FlexRayMM.GUI.Controls.FileDialogAddOn;
-using IDataContainer = torneTec.Bus.Common.BusDataAccessSupporterBase.Interfaces.Common.IDataContainer;
 
 namespace torneTec.FlexRayMM.GUI.InternalDesign
 {
@@ -113,7 +112,7 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign
             ImageListCreator.CreateImageList(this.TreeViewImageList);
             ImageListCreator.ExtendImageList(this.TreeViewImageList);
 
-            this.m_FocusManager = new FocusManager((Form)this);
+            this.m_FocusManager = new FocusManager(this);
 
           
             helpProvider1.HelpNamespace = torneTec.FlexRayMM.GUI.InternalDesign.Tools.Helper.GetHelpPath();
@@ -258,20 +257,20 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign
                 case WorkerThreadType.Clear:
                     // Every job except FibexUpdate runs inside a write transaction named after the
                     // operation, and the transaction is disposed when the job ends.
-                    using (var transaction = TorneTec.Hbc.Data.Helpers.Helpers.TransactionHelper.CreateWriteTransaction(((IDataContainer)GlobalAccessor.BDASHelper.BusCfgData).Access.TransactionAspect,"ProjectClear",true))
+                    using (var transaction = TorneTec.Hbc.Data.Helpers.Helpers.TransactionHelper.CreateWriteTransaction(GlobalAccessor.BDASHelper.BusCfgData.Access.TransactionAspect,"ProjectClear",true))
                     {
 
                         this.ProjectManager.Clear();
                     }
                     break;
                 case WorkerThreadType.Load:
-                    using (var transaction = TorneTec.Hbc.Data.Helpers.Helpers.TransactionHelper.CreateWriteTransaction(((IDataContainer)GlobalAccessor.BDASHelper.BusCfgData).Access.TransactionAspect, "ProjectLoad", true))
+                    using (var transaction = TorneTec.Hbc.Data.Helpers.Helpers.TransactionHelper.CreateWriteTransaction(GlobalAccessor.BDASHelper.BusCfgData.Access.TransactionAspect, "ProjectLoad", true))
                     {
                         ret = ProjectManager.Load(ProjectComponentsContainer.FIBEXComponent.ProjectPath);
                     }
                     break;
                 case WorkerThreadType.FibexImport:
-                    using (var transaction = TorneTec.Hbc.Data.Helpers.Helpers.TransactionHelper.CreateWriteTransaction(((IDataContainer)GlobalAccessor.BDASHelper.BusCfgData).Access.TransactionAspect, "FibexLoad/Import",true))
+                    using (var transaction = TorneTec.Hbc.Data.Helpers.Helpers.TransactionHelper.CreateWriteTransaction(GlobalAccessor.BDASHelper.BusCfgData.Access.TransactionAspect, "FibexLoad/Import",true))
                     {
                         ret = this.ProjectComponentsContainer.FIBEXComponent.ImportKMatrixFile(this.ProjectComponentsContainer.FIBEXComponent.KMatrixFileName, this.HardwareWrapper);
                     }
@@ -280,13 +279,13 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign
                     ret = this.ProjectComponentsContainer.BusConfigurationManager.FlexRayConfigurationUpdateManager.UpdateConfiguration(ProjectComponentsContainer.FIBEXComponent.KMatrixFileName);
                     break;
                 case WorkerThreadType.Save:
-                    using (var transaction = TorneTec.Hbc.Data.Helpers.Helpers.TransactionHelper.CreateWriteTransaction(((IDataContainer)GlobalAccessor.BDASHelper.BusCfgData).Access.TransactionAspect, "ProjectSave", true))
+                    using (var transaction = TorneTec.Hbc.Data.Helpers.Helpers.TransactionHelper.CreateWriteTransaction(GlobalAccessor.BDASHelper.BusCfgData.Access.TransactionAspect, "ProjectSave", true))
                     {
                         ret = ProjectManager.Save();
                     }
                     break;
                 case WorkerThreadType.SaveAs:
-                    using (var transaction = TorneTec.Hbc.Data.Helpers.Helpers.TransactionHelper.CreateWriteTransaction(((IDataContainer)GlobalAccessor.BDASHelper.BusCfgData).Access.TransactionAspect, "ProjectSaveAs", true))
+                    using (var transaction = TorneTec.Hbc.Data.Helpers.Helpers.TransactionHelper.CreateWriteTransaction(GlobalAccessor.BDASHelper.BusCfgData.Access.TransactionAspect, "ProjectSaveAs", true))
                     {
                         ret = ProjectManager.SaveAs(ProjectComponentsContainer.FIBEXComponent.ProjectPath);
                     }
@@ -604,7 +603,7 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign
 
             // The -f change runs inside its own write transaction, which is opened even when the
             // flag is absent.
-            using (var transaction = TorneTec.Hbc.Data.Helpers.Helpers.TransactionHelper.CreateWriteTransaction(((IDataContainer)GlobalAccessor.BDASHelper.BusCfgData).Access.TransactionAspect, "Commandline-SetFramePathID", true))
+            using (var transaction = TorneTec.Hbc.Data.Helpers.Helpers.TransactionHelper.CreateWriteTransaction(GlobalAccessor.BDASHelper.BusCfgData.Access.TransactionAspect, "Commandline-SetFramePathID", true))
             {
                 if (torneTec.FlexRayMM.GUI.InternalDesign.Tools.Helper.IsFlagSet('f'))
                 {
@@ -656,7 +655,7 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign
                 string procBoard = boards[0].Equals("*") ? this.HardwareWrapper.UsedProcessorBoardType : boards[0];
                 string ioBoard = boards[1].Equals("*") ? this.HardwareWrapper.UsedIOBoardType : boards[1];
                 string ctrlModul = boards[2].Equals("*") ? this.HardwareWrapper.UsedControllerModule : boards[2];
-                using (var transaction = TorneTec.Hbc.Data.Helpers.Helpers.TransactionHelper.CreateWriteTransaction(((IDataContainer)GlobalAccessor.BDASHelper.BusCfgData).Access.TransactionAspect, "SetBoard", true))
+                using (var transaction = TorneTec.Hbc.Data.Helpers.Helpers.TransactionHelper.CreateWriteTransaction(GlobalAccessor.BDASHelper.BusCfgData.Access.TransactionAspect, "SetBoard", true))
                 {
                     EBoardTypeCompatibilityLevel level = this.HardwareWrapper.CheckHardwareConfiguration(procBoard, ioBoard, ctrlModul);
                     if (level == EBoardTypeCompatibilityLevel.Ok || level == EBoardTypeCompatibilityLevel.TaskIdle)
@@ -1212,7 +1211,7 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign
             // is left unchanged.
             if (importSet == true)
             {
-                using (var transaction = TorneTec.Hbc.Data.Helpers.Helpers.TransactionHelper.CreateWriteTransaction(((IDataContainer)GlobalAccessor.BDASHelper.BusCfgData).Access.TransactionAspect, "Commandline-SetMultipleBusses", true))
+                using (var transaction = TorneTec.Hbc.Data.Helpers.Helpers.TransactionHelper.CreateWriteTransaction(GlobalAccessor.BDASHelper.BusCfgData.Access.TransactionAspect, "Commandline-SetMultipleBusses", true))
                 {
                     GenerelProperties gP = new GenerelProperties(this.ProjectComponentsContainer, this.FlexRayConfigManager, this.dataTransformer, this.m_PAccess);
                     gP.EnableMultipleBusses = isMultipfleBusses;

@@ -50,13 +50,13 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign
                 // selection at the moment it happens, not when the menu opened.
                 EventHandler clickAction = delegate (object inSender, EventArgs inE)
                 {
-                    (multiTreeView as TreeView).BeginUpdate();
+                    multiTreeView.BeginUpdate();
                     foreach (TreeNode treeNode in multiTreeView.SelectedNodes)
                     {
                         innerAction(treeNode);
                     }
 
-                    (multiTreeView as TreeView).EndUpdate();
+                    multiTreeView.EndUpdate();
                 };
 
                 // The menu is rebuilt on every opening, so it holds exactly one item matching the

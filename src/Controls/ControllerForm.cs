@@ -171,7 +171,7 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.Controls
         /// </summary>
         public IList<int> GetMembershipIdsByController(IObjectBase controller)
         {
-            return this.GetMembershipIdsByController(controller, (EMembershipDirection)EMembershipDirection.ALL);
+            return this.GetMembershipIdsByController(controller, EMembershipDirection.ALL);
         }
         /// <summary>
         /// TX collects the out ports, and RX or MON collects the in ports. Union drops ports that

@@ -508,7 +508,7 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.Tools
         {
             // Only the first out-port that belongs to a communication task is used; null means no
             // task sends the frame.
-            var hilPorts =  GlobalAccessor.BDASHelper.BusCfgFrameIfc.Relations.IsChildOfBusCfgOutPort.Children(((IFrameHandler)frameHandler).Frame);
+            var hilPorts =  GlobalAccessor.BDASHelper.BusCfgFrameIfc.Relations.IsChildOfBusCfgOutPort.Children(frameHandler.Frame);
 
             if (hilPorts != null)
             {

@@ -35,14 +35,14 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic.Frame
         {
           foreach (uint u in switchcodes[1])
           {
-            retval.Add((uint)u);
+            retval.Add(u);
           }
         }
         else
         {
           foreach (uint u in switchcodes[0])
           {
-            retval.Add((uint)u);
+            retval.Add(u);
           }
         }
         return new TypeConverter.StandardValuesCollection(retval);

@@ -402,7 +402,7 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.Controls.ProjectSettings
                     {
                         // The write happens inside a named write transaction on the bus
                         // configuration data, which is disposed when the using block ends.
-                        using (Helpers.TransactionHelper.CreateWriteTransaction(((IDataContainer)GlobalAccessor.BDASHelper.BusCfgData).Access.TransactionAspect, "SetHardware", true))
+                        using (Helpers.TransactionHelper.CreateWriteTransaction(GlobalAccessor.BDASHelper.BusCfgData.Access.TransactionAspect, "SetHardware", true))
                         {
                             this.Hardware.SetCurrentHardwareConfiguration(this.SelectedProcessorBoardType, this.SelectedIOBoardType, this.SelectedControllerModule);
                         }
