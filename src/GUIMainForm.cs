@@ -771,7 +771,6 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign
         {
             this.SaveFileDialog.InitialDirectory = this.CurrentProjectDirectory;
             this.SaveFileDialog.FileName = "";
-            Boolean ret = true;
             
             string projectName =path;
 
@@ -795,7 +794,7 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign
             // Stores the directory with a trailing backslash. For example, C:\p\Car.prj gives
             // "C:\p\", which the open and save dialogs reuse.
             this.CurrentProjectDirectory = string.Format(@"{0}\",Path.GetDirectoryName(projectName));
-            return ret;
+            return true;
         }
 
         /// <summary>

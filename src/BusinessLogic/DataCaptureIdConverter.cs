@@ -66,9 +66,7 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic
                 RemoveFromOtherTaskUsedIdsFromList(standardValues, provider);
             }
 
-            StandardValuesCollection stdValuesCollection = new StandardValuesCollection(standardValues);
-
-            return stdValuesCollection;
+            return new StandardValuesCollection(standardValues);
         }
 
         /// <summary>

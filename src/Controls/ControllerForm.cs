@@ -93,7 +93,7 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.Controls
             bool useSlotForSync = GlobalAccessor.ParameterAccess.GetParameter<bool?, bool>(Controller, ControllerData.PKeySlotUsedForSync);
             bool useSlotForStartup = GlobalAccessor.ParameterAccess.GetParameter<bool?, bool>(Controller, ControllerData.PKeySlotUsedForStartup);
 
-            var newLVI = new ListViewItem(new string[] { 
+            return new ListViewItem(new string[] { 
                 GlobalAccessor.BDASHelper.KMatrixShortNameAccessor.GetValue(Controller),
                 Helper.EnumToString(CCType),
                 bufferCount.ToString(),
@@ -102,8 +102,6 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.Controls
                 useSlotForStartup.ToString(),
                 this.GetMembershipString(Controller)
             });
-
-            return newLVI;
         }
 
         /// <summary>
@@ -186,8 +184,7 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.Controls
             if (eMembershipDirection.HasFlag(EMembershipDirection.RX) || eMembershipDirection.HasFlag(EMembershipDirection.MON))
                 portSet = portSet.Union(GlobalAccessor.BDASHelper.BusCfgCommunicationControllerIfc.Relations.IsParentOfBusCfgInPort.Children(controller));
 
-            IList<int> membershipSet = this.GetMembershipIdsOfPortSet(eMembershipDirection, portSet);
-            return membershipSet;
+            return this.GetMembershipIdsOfPortSet(eMembershipDirection, portSet);
         }
 
         #endregion Public interface

@@ -65,8 +65,7 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic.Frame
         /// </summary>
         private bool IsMultiplex()
         {
-            bool MuxerExists = BDASHelper.KMatrixFrameIfc.Relations.IsParentOfKMatrixFrameMultiplexer.Children(ECUElement).Any();
-            return MuxerExists;
+            return BDASHelper.KMatrixFrameIfc.Relations.IsParentOfKMatrixFrameMultiplexer.Children(ECUElement).Any();
         }
 
         #endregion

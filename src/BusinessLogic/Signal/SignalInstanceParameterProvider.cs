@@ -70,11 +70,8 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic.Signal
         /// <returns>TX,RX or MON Instances of the Signals</returns>
         private static IObjectBase GetElementIfPossible(IObjectBase element)
         {
-            // toReturn is only used for the null test; the method returns the reassigned element.
-            IObjectBase toReturn = element;
-
             // A null element is passed through unchanged instead of being looked up.
-            if (null != toReturn)
+            if (null != element)
             {
                 // Try to reach the signal (e.g from signal instance)
                 element = GlobalAccessor.BDASHelper.KMatrixSignalInstanceIfc.Relations.IsChildOfKMatrixSignal.Children(element).FirstOrDefault();
