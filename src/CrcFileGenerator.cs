@@ -279,11 +279,11 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign
                     string template = m.Groups[1].Value;
 
                     // look for the template of the line
-                    string msgKind;
-                    if (templatesDict.TryGetValue(template, out msgKind))
+                    string value;
+                    if (templatesDict.TryGetValue(template, out value))
                     {
                         // a template can refer to multiple lines!
-                        appendLine(msgKind);
+                        appendLine(value);
                     }
                 }
                 else
@@ -307,7 +307,7 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign
         private string GetSignalComment (IDataStructure torneTecNodeData, uint tabCount)
         {
             // 3 spaces for tab
-            string fourspace = new string(' ', 3);
+            string tab = new string(' ', 3);
             // tab string for indenting comments
             string tabstr = new string(' ', 3 * (int)tabCount);
             
@@ -342,7 +342,7 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign
                     // Assumes every signal instance has at least one EcuSignalInstance parent; the
                     // first one is named.
                     IElement ecuSignalInstance = configSignalInstance.GetParents(EElementType.EcuSignalInstance)[0];
-                    comment.AppendFormat("{0} *{1}{2}{3}", tabstr, fourspace, ecuSignalInstance.ShortName, Environment.NewLine);
+                    comment.AppendFormat("{0} *{1}{2}{3}", tabstr, tab, ecuSignalInstance.ShortName, Environment.NewLine);
                 }
             }
 
@@ -438,8 +438,8 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign
         private string GetAlgorithmCases(uint tabCount, IDictionary<int, string> crcAlgorithms)
         {
             // tab string for indentation
-            string fourspace = new string(' ', 3);
-            string thirtwospace = new string(' ', 3 * (int)tabCount);
+            string indent = new string(' ', 3);
+            string baseIndent = new string(' ', 3 * (int)tabCount);
 
             StringBuilder cases = new StringBuilder();
 
@@ -462,8 +462,8 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign
                     pair.Key,
                     pair.Value,
                     Environment.NewLine,
-                    fourspace,
-                    thirtwospace);
+                    indent,
+                    baseIndent);
             }
             return cases.ToString();
         }

@@ -72,26 +72,26 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign {
             this.listBox2.HorizontalExtent = 0;
             // With no processor selected the I/O list stays empty, which in turn leaves the
             // controller list empty.
-            string text = this.listBox1.SelectedItem as string;
-            if (text != null) {
-                HardwareForm.FillListBox(this.listBox2, this.hardware.GetAvailableIOBoardTypes(text), this.hardware.UsedIOBoardType);
+            string processorBoardType = this.listBox1.SelectedItem as string;
+            if (processorBoardType != null) {
+                HardwareForm.FillListBox(this.listBox2, this.hardware.GetAvailableIOBoardTypes(processorBoardType), this.hardware.UsedIOBoardType);
             }
         }
         private void InitControllerModuleListBox() {
             this.listBox3.Items.Clear();
             this.listBox3.HorizontalExtent = 0;
-            string text = this.listBox1.SelectedItem as string;
-            string text2 = this.listBox2.SelectedItem as string;
-            if (text != null && text2 != null) {
-                HardwareForm.FillListBox(this.listBox3, this.hardware.GetAvailableControllerModules(text, text2), this.hardware.UsedControllerModule);
+            string processorBoardType = this.listBox1.SelectedItem as string;
+            string ioBoardType = this.listBox2.SelectedItem as string;
+            if (processorBoardType != null && ioBoardType != null) {
+                HardwareForm.FillListBox(this.listBox3, this.hardware.GetAvailableControllerModules(processorBoardType, ioBoardType), this.hardware.UsedControllerModule);
             }
         }
         private void InitSafetyMarginControls() {
-            double num = this.hardware.MaximumSlotSafetyMarginFactor;
+            double maximumSafetyMarginFactor = this.hardware.MaximumSlotSafetyMarginFactor;
             // Maximum is set before Value because NumericUpDown throws ArgumentOutOfRangeException
             // when Value exceeds the current Maximum.
-            this.rxMarginNumericUpDown.Maximum = Convert.ToDecimal(num);
-            this.txMarginNumericUpDown.Maximum = Convert.ToDecimal(num);
+            this.rxMarginNumericUpDown.Maximum = Convert.ToDecimal(maximumSafetyMarginFactor);
+            this.txMarginNumericUpDown.Maximum = Convert.ToDecimal(maximumSafetyMarginFactor);
             this.rxMarginNumericUpDown.Value = Convert.ToDecimal(this.hardware.RXSlotSafetyMarginFactor);
             this.txMarginNumericUpDown.Value = Convert.ToDecimal(this.hardware.TXSlotSafetyMarginFactor);
         }
@@ -220,16 +220,16 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign {
             this.OkButton.Enabled = false;
         }
         private static void FillListBox(ListBox listBox, IEnumerable<string> items, string selectedItem) {
-            int num = 0;
+            int index = 0;
             foreach (string current in items) {
                 listBox.Items.Add(current);
                 // If several entries match, the last one stays selected. If none match, the list
                 // has no selection and the lists below it stay empty. SelectedIndex fires
                 // SelectedIndexChanged during filling, which cascades into the dependent lists.
                 if (current.Equals(selectedItem)) {
-                    listBox.SelectedIndex = num;
+                    listBox.SelectedIndex = index;
                 }
-                num++;
+                index++;
             }
         }
         private void SetMicroSecondsLabel(NumericUpDown slotNumericUpDown, Label microSecondsLabel) {
@@ -241,22 +241,22 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign {
             if (e.Index < 0) {
                 return;
             }
-            string isGSTPlacingPossible = (sender as ListBox).Items[e.Index] as string;
-            this.drawItem(sender, e, this.hardware.IsGSTPlacingPossibleForProcessorBoardType(isGSTPlacingPossible));
+            string processorBoardType = (sender as ListBox).Items[e.Index] as string;
+            this.drawItem(sender, e, this.hardware.IsGSTPlacingPossibleForProcessorBoardType(processorBoardType));
         }
         private void listBox2_DrawItem(object sender, DrawItemEventArgs e) {
             if (e.Index < 0) {
                 return;
             }
-            string isGSTPlacingPossible = (sender as ListBox).Items[e.Index] as string;
-            this.drawItem(sender, e, this.hardware.IsGSTPlacingPossibleForProcessorAndIOBoardType(this.listBox1.SelectedItem as string, isGSTPlacingPossible));
+            string ioBoardType = (sender as ListBox).Items[e.Index] as string;
+            this.drawItem(sender, e, this.hardware.IsGSTPlacingPossibleForProcessorAndIOBoardType(this.listBox1.SelectedItem as string, ioBoardType));
         }
         private void listBox3_DrawItem(object sender, DrawItemEventArgs e) {
             if (e.Index < 0) {
                 return;
             }
-            string isGSTPlacingPossible = (sender as ListBox).Items[e.Index] as string;
-            this.drawItem(sender, e, this.hardware.IsGSTPlacingPossibleForHardwareConfiguration(this.listBox1.SelectedItem as string, this.listBox2.SelectedItem as string, isGSTPlacingPossible));
+            string controllerModule = (sender as ListBox).Items[e.Index] as string;
+            this.drawItem(sender, e, this.hardware.IsGSTPlacingPossibleForHardwareConfiguration(this.listBox1.SelectedItem as string, this.listBox2.SelectedItem as string, controllerModule));
         }
         /// <summary>
         /// Items on which GST placing is impossible are drawn in GrayText whether or not they are

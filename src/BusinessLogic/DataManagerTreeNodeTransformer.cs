@@ -726,10 +726,10 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic
             // call element.
             if (taskElement.Type == EElementType.Task)
             {
-                IElement temp1 = GetFirstElement(taskElement.GetChildren(EElementType.StaticProcessCallElement));
-                IElement temp2 = GetFirstElement(taskElement.GetChildren(EElementType.DynamicProcessCallElement));
+                IElement firstStaticProcessCall = GetFirstElement(taskElement.GetChildren(EElementType.StaticProcessCallElement));
+                IElement firstDynamicProcessCall = GetFirstElement(taskElement.GetChildren(EElementType.DynamicProcessCallElement));
 
-                return temp1 != null || temp2 != null;
+                return firstStaticProcessCall != null || firstDynamicProcessCall != null;
             }
             IList<IElement> dynTasks;
             // A dynamic communication task is connected if any of its subtasks is; other task

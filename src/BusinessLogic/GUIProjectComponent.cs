@@ -794,10 +794,10 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic
             {
                 IElement ecuSignal = hilSignal.GetParameter("ECUSignalRef").Value as IElement;
                 // Assumes the ECU signal has at least one data type child; the first one is used.
-                string signalId = ecuSignal.GetChildren(EElementType.eDataType)[0].Id;
+                string dataTypeId = ecuSignal.GetChildren(EElementType.eDataType)[0].Id;
 
-                SetParameter(hilSignal, "PhysicalInitialValue", supporter.GetPhysicalValue(hilSignal.GetParameter("CodedInitialValue").Value, signalId), true);
-                SetParameter(hilSignal, "PhysicalDefaultValue", supporter.GetPhysicalValue(hilSignal.GetParameter("CodedDefaultValue").Value, signalId), true);
+                SetParameter(hilSignal, "PhysicalInitialValue", supporter.GetPhysicalValue(hilSignal.GetParameter("CodedInitialValue").Value, dataTypeId), true);
+                SetParameter(hilSignal, "PhysicalDefaultValue", supporter.GetPhysicalValue(hilSignal.GetParameter("CodedDefaultValue").Value, dataTypeId), true);
             }
             else
             {

@@ -46,10 +46,10 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic
             {
                 // The text comes from MembershipConverter's list of "1" to the ECU count;
                 // non-numeric text makes int.Parse throw.
-                int oldSetting = int.Parse(value);
-                if(oldSetting != this.hilEcuHandler.SendingControllerMembership)
+                int newSetting = int.Parse(value);
+                if(newSetting != this.hilEcuHandler.SendingControllerMembership)
                 {
-                    this.hilEcuHandler.SendingControllerMembership = oldSetting;
+                    this.hilEcuHandler.SendingControllerMembership = newSetting;
                     OnParameterChanged();
                 }
             }

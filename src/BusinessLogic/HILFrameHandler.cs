@@ -153,9 +153,9 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic
                     {
                         // The second value of the pair is the rig port the instance was found
                         // through.
-                        IElement ecuSignalInstance = pair.Value;
+                        IElement hilPort = pair.Value;
 
-                        this.InsertChild( new HILSignalInstanceHandler( hilSignalInstance, ecuSignalInstance, key, this ), key );
+                        this.InsertChild( new HILSignalInstanceHandler( hilSignalInstance, hilPort, key, this ), key );
                     }
                 }
                 else

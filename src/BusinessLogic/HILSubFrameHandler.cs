@@ -78,14 +78,14 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic
             foreach (KeyValuePair<IElement, IElement> keyValuePair in ((HILFrameHandler)Parent).HilSignalInstancesUnderFrame)
             {
                 IElement HILSigInst = keyValuePair.Key;
-                IElement ECUSigInst = keyValuePair.Value;
+                IElement HILPort = keyValuePair.Value;
 
                 //Create HIL Signal Instance handler if signal instance belongs to Subframe
                 if (IsHILSignalInstanceUnderSubFrame(HILSigInst))
                 {
                     string DKey = HILSigInst.Id;
                     if (!ContainsChildKey(DKey))
-                        InsertChild(new HILSignalInstanceHandler(HILSigInst, ECUSigInst, DKey,
+                        InsertChild(new HILSignalInstanceHandler(HILSigInst, HILPort, DKey,
                                                          (HILFrameHandler)Parent), DKey);
                     KeyIsUpToDate(DKey);
                 }

@@ -457,16 +457,16 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic
         private void SetSlotSafetyMarginFactor(double value, string safetyMarginParameterName)
         {
             torneTec.FlexRayMM.FlexRayDataModel.Interfaces.IElement applicationNode = dataManager.GetdSPACENodeData().GetElements(torneTec.FlexRayMM.FlexRayDataModel.Interfaces.EElementType.ApplicationNode)[0];
-            torneTec.FlexRayMM.FlexRayDataModel.Interfaces.IParameter txSlotSafetyMarginParameter = applicationNode.GetParameter(safetyMarginParameterName);
-            Object oldValue = txSlotSafetyMarginParameter.Value;
+            torneTec.FlexRayMM.FlexRayDataModel.Interfaces.IParameter slotSafetyMarginParameter = applicationNode.GetParameter(safetyMarginParameterName);
+            Object oldValue = slotSafetyMarginParameter.Value;
             // The double is boxed and compared with the stored object, so a stored value of a type
             // other than double always counts as changed.
             if (!value.Equals(oldValue))
             {
-                txSlotSafetyMarginParameter.Value = value;
+                slotSafetyMarginParameter.Value = value;
                 if (!dataManager.GetdSPACENodeConsistencyChecker().CheckConfigurationConsistency(false))
                 {
-                    txSlotSafetyMarginParameter.Value = oldValue;
+                    slotSafetyMarginParameter.Value = oldValue;
                     throw new ArgumentOutOfRangeException();
                 }
             }

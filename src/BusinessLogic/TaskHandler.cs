@@ -49,11 +49,11 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic
          // node.
          foreach (IElement dataport in Children)
          {
-            IElement hilPort = (IElement)dataport.GetParameter("ECUPortRef").Value;
+            IElement ecuPort = (IElement)dataport.GetParameter("ECUPortRef").Value;
             foreach (IElement frame in GetChilds(dataport, EElementType.HILFrame))
             {
                object isSimulated = dataport.GetParameter("IsSimulated").Value;
-               string key = string.Format("{0}, {1}, {2}", frame.Id, hilPort.Id, isSimulated);
+               string key = string.Format("{0}, {1}, {2}", frame.Id, ecuPort.Id, isSimulated);
 
                // Existing nodes are kept and only marked current, so a rebuild does not replace
                // handlers the tree already shows.

@@ -1330,12 +1330,12 @@ namespace torneTec.FlexRayMM.GUI
         /// Returns the first argument that ends with the extension, ignoring case. Index 0 is the
         /// executable and is skipped. A relative path is resolved against the current directory.
         /// </summary>
-        private static string GetFilePathFromCommandLine(string filePrefix)
+        private static string GetFilePathFromCommandLine(string fileSuffix)
         {
             string[] commandLineEntryArray = Environment.GetCommandLineArgs();
             for (int i = 1; i < commandLineEntryArray.Length; ++i)
             {
-                if (commandLineEntryArray[i].ToLowerInvariant().EndsWith(filePrefix))
+                if (commandLineEntryArray[i].ToLowerInvariant().EndsWith(fileSuffix))
                 {
                     string filePath = commandLineEntryArray[i];
                     if (!Path.IsPathRooted(filePath))

@@ -189,10 +189,10 @@ namespace torneTec.FlexRayMM.GUI
 
             if (Generator.GetGeneratorSettings().GetParameters().ContainsKey(parameterName))
             {
-                IGeneratorParameter frp = Generator.GetGeneratorSettings().GetParameter(parameterName);
-                if (frp.Type.IsAssignableFrom(value.GetType()))
+                IGeneratorParameter parameter = Generator.GetGeneratorSettings().GetParameter(parameterName);
+                if (parameter.Type.IsAssignableFrom(value.GetType()))
                 {
-                    frp.Value = value;
+                    parameter.Value = value;
                 }                
             }
         }
@@ -366,10 +366,10 @@ namespace torneTec.FlexRayMM.GUI
 
         private bool IsReceived(IElement frame, bool isMonitored)
         {
-            foreach (IElement fr in frame.GetParents(EElementType.eFrameInstAssignment))
+            foreach (IElement assignment in frame.GetParents(EElementType.eFrameInstAssignment))
             {
                 // An IsMonitored value that is missing or not a bool counts as unmonitored.
-                if (isMonitored == (fr.GetParameter("IsMonitored").Value as  bool? == true))
+                if (isMonitored == (assignment.GetParameter("IsMonitored").Value as  bool? == true))
                 {
                     return true;
                 }
