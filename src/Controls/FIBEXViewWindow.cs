@@ -146,6 +146,11 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.Controls
         /// </summary>
         private void SetSortingButtonsEnable(bool enable)
         {
+            // Buttons already in that state are left alone, so enabling them again keeps the sorting.
+            if (AlphabeticSortingToolStripButton.Enabled == enable)
+            {
+                return;
+            }
             AlphabeticSortingToolStripButton.Enabled = enable;
             DirectionSortingToolStripButton.Enabled = enable;
             TypeSortingToolStripButton.Enabled = enable;
@@ -192,10 +197,7 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.Controls
         {
             if (((ToolStripButton)sender).Checked)
             {
-                if (FrameFilterToolStripButton.Checked)
-                {
-                    SetSortingButtonsEnable(true);
-                }
+                SetSortingButtonsEnable(true);
 
                 FrameFilterToolStripButton.Checked = false;
                 FIBEXTreeView.RemoveFilter(FrameFilter);
@@ -335,10 +337,7 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.Controls
 
             if (this.shortNameFilterDialog1.IsActive)
             {
-                if (FrameFilterToolStripButton.Checked)
-                {
-                    SetSortingButtonsEnable(true);
-                }
+                SetSortingButtonsEnable(true);
 
                 FrameFilterToolStripButton.Checked = false;
                 FIBEXTreeView.RemoveFilter(FrameFilter);
