@@ -146,13 +146,12 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign
             {
                 Handler.ChildElementAddedEvent -= this.IElementHandler_ChildAdded;
                 Handler.ChildElementRemovedEvent -= this.IElementHandler_ChildRemoved;
-            }
 
-            // Children are visited for unit nodes as well, unlike in ElementAdded, which never
-            // descends below a unit node.
-            foreach (IFilterTreeNode n in Handler.Children)
-            {
-                ElementRemoved(n);
+                // As in ElementAdded, nothing below a unit node is visited: it has no entries.
+                foreach (IFilterTreeNode n in Handler.Children)
+                {
+                    ElementRemoved(n);
+                }
             }
     }
 

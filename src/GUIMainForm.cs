@@ -167,7 +167,17 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign
             // The form is re-enabled before the result is handled, so any message boxes below
             // appear over an active window.
             PrepareGUI(true);
-            // e.Result is always a BGWorkerStatusObject, set at the end of worker_DoWork.
+            // A job that threw has no result: it failed, its error goes to the message log, and the
+            // popup is closed so that the window can be used again.
+            if (e.Error != null)
+            {
+                SendMessage(MessageIDList.M_PROCESSING_EXCEPTION, MessagePriority.ERROR, e.Error.Message);
+                this.LoadSaveSuccessfull = false;
+                Environment.ExitCode = -1;
+                ProgressPopup.Close();
+                return;
+            }
+            // Otherwise e.Result is a BGWorkerStatusObject, set at the end of worker_DoWork.
             BGWorkerStatusObject bGWorkerStatusObject = (BGWorkerStatusObject)e.Result;
 
             switch (bGWorkerStatusObject.Type)

@@ -202,10 +202,8 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.BusinessLogic
         /// <param name="element">if set to <c>true</c> [element].</param>
         protected void SetState(ElementStatus newStatus, bool element)
         {
-            // With element true the flag is OR'ed in; with false it is toggled by XOR. For
-            // example, Status = Locked and SetState(Dragable, false) yields Locked | Dragable and
-            // throws.
-            this.Status = element ? (this.Status | newStatus) : (this.Status ^ newStatus);
+            // With element true the flag is OR'ed in; with false it is cleared.
+            this.Status = element ? (this.Status | newStatus) : (this.Status & ~newStatus);
 
             // The check runs after the assignment, so Status already holds the combined value when
             // the exception is raised.

@@ -104,12 +104,12 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.Controls
             {
                 Handler.ChildElementAddedEvent -= new EventHandler<FilterTreeNodeChildEventArgs>(IElementHandler_ChildAdded);
                 Handler.ChildElementRemovedEvent -= new EventHandler<FilterTreeNodeChildEventArgs>(IElementHandler_ChildRemoved);
-            }
 
-            // Children are visited recursively so that handlers on nested containers are detached
-            // and nested units lose their items.
-            foreach (IFilterTreeNode child in Handler.Children)
-                ElementRemoved(child);
+                // Children are visited recursively so that handlers on nested containers are
+                // detached. Units are not descended into, as in ElementAdded.
+                foreach (IFilterTreeNode child in Handler.Children)
+                    ElementRemoved(child);
+            }
         }
 
         void IElementHandler_ChildRemoved(object sender, FilterTreeNodeChildEventArgs e)

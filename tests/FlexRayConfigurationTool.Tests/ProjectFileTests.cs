@@ -99,10 +99,19 @@ namespace FlexRayConfigurationTool.Tests
                         Assert.Equal(generationPath, form.ProjectComponentsContainer.GeneratorsManager.AbsoluteGenerationPath);
                         Assert.Equal(MainFormFixture.DataFile("Sample.xml"), form.ProjectComponentsContainer.FIBEXComponent.ImportedKMatrixFilePathName);
                         Assert.StartsWith("RoundTrip - ", form.Text);
+
+                        // A job that throws has failed: its error is logged and the progress popup closes.
+                        ProgressPopup popup = MainFormFixture.Get<ProgressPopup>(form, "ProgressPopup");
+                        popup.Show(form);
+                        MainFormFixture.Call(form, "worker_RunWorkerCompleted", null, new System.ComponentModel.RunWorkerCompletedEventArgs(null, new IOException("The disk is full."), false));
+                        Assert.False(popup.Visible);
+                        Assert.Equal(-1, Environment.ExitCode);
+                        Assert.Contains(Messages(form).AllMessages, m => m.MessageText.Contains("The disk is full."));
                     }
                 }
                 finally
                 {
+                    Environment.ExitCode = 0;
                     File.Delete(project);
                     Forget(project);
                 }

@@ -262,7 +262,11 @@ namespace FlexRayConfigurationTool.Tests
                     MainFormFixture.Get<ListView>(crc, "algorithmListView").Items.Clear();
                     MainFormFixture.Get<TextBox>(crc, "headerPathTextBox").Text = "";
                     MainFormFixture.Get<CheckBox>(crc, "frameIdPathCheckBox").Checked = false;
-                    Assert.Throws<XmlSchemaValidationException>(() => crc.ImportCRCFile(MainFormFixture.DataFile("Sample.xml")));
+                    string refused = Path.Combine(Path.GetTempPath(), "SettingsDialogTests_refused.xml");
+                    File.Copy(MainFormFixture.DataFile("Sample.xml"), refused, true);
+                    Assert.Throws<XmlSchemaValidationException>(() => crc.ImportCRCFile(refused));
+                    // The refused file is closed again: it can be written.
+                    File.WriteAllText(refused, "");
                     Assert.Empty(Algorithms(crc));
                     crc.ImportCRCFile(file);
                     Assert.Equal(new[] { "Algorithm 0=0", "Algorithm 1=1" }, Algorithms(crc));

@@ -60,12 +60,12 @@ public class EventControlledTimingTM : ElementParameterProvider
     }
 
     /// <summary>
-    /// Compares against EventControlledTiming, not this type, so equality is by displayed values
-    /// across the frame-based view; any other object uses reference equality.
+    /// Compares the displayed values of another <see cref="EventControlledTimingTM"/>; any other
+    /// object uses reference equality.
     /// </summary>
     public override Boolean Equals(Object obj)
     {
-        if (obj is EventControlledTiming eventControlledTiming)
+        if (obj is EventControlledTimingTM eventControlledTiming)
         {
             return
                 CyclicTiming.EqualsValueOrBothNull(this.DebounceTimeRange, eventControlledTiming.DebounceTimeRange) &&

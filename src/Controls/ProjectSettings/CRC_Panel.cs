@@ -657,12 +657,12 @@ namespace torneTec.FlexRayMM.GUI.InternalDesign.Controls.ProjectSettings
         internal void ImportCRCFile(string path)
         {
 
-            FileStream fs = new FileStream(path, FileMode.Open, FileAccess.Read);
-            // The stream is closed only when reading succeeds; an exception from ReadToStructure
-            // leaves it to the caller's catch blocks.
-            WriteStructureDataToGUI(m_CRCHelper.ReadToStructure(fs));
-            fs.Close();
-            fs.Dispose();
+            // The stream is closed also when ReadToStructure throws; the exception is left to the
+            // caller's catch blocks.
+            using (FileStream fs = new FileStream(path, FileMode.Open, FileAccess.Read))
+            {
+                WriteStructureDataToGUI(m_CRCHelper.ReadToStructure(fs));
+            }
         }
 
 
